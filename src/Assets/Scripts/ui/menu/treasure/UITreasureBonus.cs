@@ -1,0 +1,17 @@
+using RenleZa;
+using UnityEngine;
+using UnityEngine.UI;
+using com.alrivex.battlecat.data;
+using dalvidor.common.service;
+using com.alrivex.battlecat.net;
+using com.alrivex.battlecat.popup;
+
+namespace Assets.Scripts.ui.menu.treasure {
+  /// <summary>
+  /// Empty type with no members; nothing here uses it.
+  /// </summary>
+  class UITreasureBonus {
+    public UITreasureBonus() {
+    }
+  }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace com.alrivex.battlecat.data
+{
+    public class EventDefine
+    {
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+using com.alrivex.battlecat.common;
+using com.alrivex.battlecat.game;
+using com.alrivex.battlecat.message;
+using com.alrivex.battlecat.net;
+using com.alrivex.battlecat.network;
+
+namespace com.alrivex.battlecat.data
+{
+	/// <summary>
+	/// Both pass the changed record so listeners need not look it up again.
+	/// </summary>
+	public delegate void onChangeHeroUnit(HeroData pData);
+	public delegate void onCheckChangeJoin(MercenaryData pMercenaryData);
+}

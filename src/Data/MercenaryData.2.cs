@@ -1,0 +1,17 @@
+using UnityEngine;
+using com.alrivex.battlecat.common;
+using com.alrivex.battlecat.data;
+using com.alrivex.battlecat.game;
+using com.alrivex.battlecat.message;
+using com.alrivex.battlecat.net;
+using com.alrivex.battlecat.network;
+
+namespace com.alrivex.battlecat.data
+{
+	/// <summary>
+	/// Each mercenary event passes the changed record, but a purchase passes nothing.
+	/// </summary>
+	public delegate void onMercenaryLearnSkill(MercenaryData pMercenaryData);
+	public delegate void onUpgradeMercenaryData(MercenaryData pMercenaryData);
+	public delegate void onBuyMercenaryData();
+}

@@ -1,0 +1,65 @@
+using UnityEngine;
+
+namespace com.alrivex.battlecat.popup
+{
+	/// <summary>
+	/// E_MAX must stay last so it counts every popup kind; new popups go above it.
+	/// </summary>
+	public enum E_POPUP_TYPE {
+		E_NOTICE,
+		E_HERO_UNIT_MANAGE,
+		E_HERO_UNIT_OPEN,
+		E_HERO_RESURRECTION,
+		E_HERO_RESURRECTION_RESULT,
+		E_MERCENARY_MANAGE,
+		E_COMBINE_SUCCESS,
+		E_COMBINE_INFO,
+		E_MERCENARY_LIST,
+		E_MERCENARY_LIST_COMBINE,
+		E_MERCENARY_HINT_LIST,
+		E_MERCENARY_SKILL_MANAGE,
+		E_MERCENARY_LIBRARY,
+		E_MERCENARY_REMOVE_STERN,
+		E_TRESUARE_INFO,
+		E_TRESUARE_BUY,
+		E_TRESUARE_SHORTAGE_KEY,
+		E_TRESUARE_GET,
+		E_ADS_REMAIN_TIME,
+		E_GAME_EXIT,
+		E_OPTION,
+		E_STAGE_CLEAR,
+		E_SPIN_ANIMATION,
+		E_OFFLINE_GOLD,
+		E_CAT_GOLD_SOLE,
+		E_ADS_ELF,
+		E_SELECT_LANG,
+		E_DAILY_MISSION,
+		E_STAGE_MAP,
+		E_TUTORIAL_BASE,
+		E_TUTORIAL_MERCENARY,
+		E_TUTORIAL_TREASURE,
+		E_TUTORIAL_HERO_SKILL,
+		E_TUTORIAL_HERO_MANAGE,
+		E_TUTORIAL_COMBINE,
+		E_TUTORIAL_ELF,
+		E_SHOP_COMMON,
+		E_SHOP_COMPLETE,
+		E_TODAY_ATTEND,
+		E_SHOP_OFFLINE,
+		E_PAUSE_GAME,
+		E_ELF_BUY,
+		E_SHOP_BUY_CONFIRM,
+		E_MY_INFO,
+		E_SAVE_DATA,
+		E_LOAD_DATA,
+		E_LOGOUT,
+		E_ADS_BANNER,
+		E_COMMON_ACTION,
+		E_MAX,
+	}
+
+	/// <summary>
+	/// Raised with no arguments, so a listener cannot tell which popup closed.
+	/// </summary>
+	public delegate void onPopupClose();
+}

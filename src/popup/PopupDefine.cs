@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace com.alrivex.battlecat.popup
+{
+	/// <summary>
+	/// Holds no members.
+	/// </summary>
+	public class PopupDefine
+	{
+	}
+}
