@@ -9,7 +9,7 @@ using com.alrivex.battlecat.data;
 /// Native ad slot filled from the Chartboost in-play cache for LOCATION_ID and refreshed no more
 /// often than every 300 seconds of GameTimer time.
 /// </summary>
-public class ChartBoost_NativeAds : MonoBehaviour
+public class ChartBoost_NativeAds : Native_ADS
 {
     [Header("LOCATION_ID : ")]
     public string LOCATION_ID;
@@ -96,6 +96,11 @@ public class ChartBoost_NativeAds : MonoBehaviour
         // been shown.
         OnActiveEventHandler?.Invoke(OnURLClick) ;
         Debug.Log(string.Format("didFailToLoadInPlay: {0} at location: {1}", Error, Location));
+    }
+
+    public override void UpdateNativeAds()
+    {
+        LoadNativeAds();
     }
 
     public void LoadNativeAds()

@@ -7,7 +7,7 @@ using com.alrivex.battlecat.data;
 /// Audience Network native ad slot, refreshed no more often than every 300 seconds of GameTimer
 /// time, keeping the last good ad to fall back on.
 /// </summary>
-public class FAN_NativeAds : MonoBehaviour
+public class FAN_NativeAds : Native_ADS
 {
     [Header("PLACEMENT_ID : ")]
     public string PlacementID;
@@ -75,6 +75,14 @@ public class FAN_NativeAds : MonoBehaviour
         SubText = SubText == null ? CommentText : SubText;
         CallText = CallText == null ? CallbackText : CallText;
         IconImg = IconImg == null ? FIconImg : IconImg;
+    }
+
+    /// <summary>
+    /// Reloads with the click action of the last load.
+    /// </summary>
+    public override void UpdateNativeAds()
+    {
+        LoadNativeAds(SaveClickEvent);
     }
 
     public void LoadNativeAds(UnityEngine.Events.UnityAction ClickEvent)

@@ -567,12 +567,12 @@ namespace com.alrivex.battlecat
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_FIND_MONSTER_HERO)] = FindMonsterHero;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_FIND_MONSTER_MERCENARY)] = FindMonsterMercenary;
 
-            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_CURRENT_CHAPATER_HERO)] = CurrentChapaterHero;
+            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_CURRENT_CHAPTER_HERO)] = CurrentChapaterHero;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_CURRENT_CHAPTER_MERCENARY)] = CurrentChapterMercenary;
 
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_NEXT_CHAPTER_HERO)] = NextChapterHero;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_STAGE_CLEAR)] = StageClear;
-            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_MOVE_NEXT_STAGE)] = MoveNextStage;
+            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_NEXT_STAGE)] = MoveNextStage;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_BOSS_STAGE)] = BossStage;
 
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_DEAD_MONSTER)] = DeadMonster;
@@ -598,9 +598,9 @@ namespace com.alrivex.battlecat
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_GHOST_SKILL_ATTACK)] = GhostSkillAttack;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_ATTACK_DAMAGE)] = AttackDamage;
 
-            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_BONUS_ADS_GOLD_FROM_SHOP)] = AdsGoldFromShop;
-            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_BONUS_ADS_CASH_FROM_SHOP)] = AdsCashFromShop;
-            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_BONUS_ADS_OFFLINE_GOLD)] = AcquireOfflineGold;
+            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_ADS_GOLD_FROM_SHOP)] = AdsGoldFromShop;
+            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_ADS_CASH_FROM_SHOP)] = AdsCashFromShop;
+            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_ACQUIRE_OFFLINE_GOLD)] = AcquireOfflineGold;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_ADS_ELF_CLICK)] = AdsElfClick;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_MERCENARY_STERN)] = MercenaryStern;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_SPECIAL_ATTACK)] = SpecialAttack;
@@ -611,13 +611,13 @@ namespace com.alrivex.battlecat
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_MERCENARY_LEVEL_UP)] = MercenaryLevelUp;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_MERCENARY_SKILL_OPEN)] = MercenarySkillOpen;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_MERCENARY_SKILL_ABLE)] = MercenarySkillAble;
-            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_SCENE_CHANGE_MENU)] = SceneChangeMenu;
+            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_SCENE_CHANGE_TITLE)] = SceneChangeMenu;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_REWARD_ADS_START)] = RewardAdsStart;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_REWARD_ADS_END_SUCCESS)] = RewardAdsEndSuccess;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_REWARD_ADS_END_FAIL)] = RewardAdsEndFail;
             m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_RESUME_GAME)] = ResumeGame;
-            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_WEVIEW_START)] = WeviewStart;
-            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_WEVIEW_END)] = WeviewEnd;
+            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_WEBVIEW_START)] = WeviewStart;
+            m_pGameMessageHandler[(int)(E_MESSAGETYPE.E_WEBVIEW_END)] = WeviewEnd;
 
         }
 

@@ -98,6 +98,73 @@ namespace com.alrivex.battlecat.data
 		SKILL_STATE, //40레벨 스킬 획득1
 	}
 
+	public enum ADS_CALL_BANNER_STATE{
+	}
+
+	/// <summary>
+	/// Shop row position (ShopDataManager indexes its list with these).
+	/// </summary>
+	public enum E_ITEM_TYPE {
+		E_COOLTIM_FULL, // 스킬 쿨타임 초기화
+		E_AUTO_FINGER, // 자동 터치
+		E_SPECIAL_ATTACK, // 필살기
+		E_ADS_POPUP_REMOVE, // 광고 제거 (인앱)
+	}
+
+	public enum E_PRICE_TYPE {
+		E_PRICE_TYPE_CASH = 1,
+		E_PRICE_TYPE_IAP = 2,
+	}
+
+	/// <summary>
+	/// Treasure row position (TreasureDataManager.TreasureList).
+	/// </summary>
+	public enum E_TREASURE_INDEX {
+		E_HERO_LEVEL_UP_COST = 1, // 영웅 레벨업 비용 할인
+		E_HERO_TAP_DPS_PRO = 2, // 크리티컬 확률
+		E_HERO_TAP_DPS_POWER = 3, // 크리티컬 데미지
+		E_SKILL_GOLD_INCREASE = 7, // 골드 스킬 증가
+		E_BOSS_MONSTER_HP = 10, // 보스 체력 감소
+		E_BOSS_GOLD_INCREASE = 11, // 보스 골드 증가
+		E_NORMAL_MONSTER_HP = 13, // 일반 몬스터 체력 감소
+		E_TAP_GOLD_INCREASE = 14, // 일반 몬스터 골드 증가
+		E_DPS_UP = 15, // 동료 공격력 증가
+		E_MERCENARY_COST = 16, // 동료 강화비용 감소
+		E_STERN = 20, // 동료 기절 시간 감소
+		E_HERO_MOVE_SPEED = 22, // 영웅 이동 속도
+		E_ALL_HERO_SPEED = E_HERO_MOVE_SPEED,
+		E_HERO_TAP_DPS_DAMAGE = 23, // 공격 스킬 증가
+	}
+
+	public enum E_HERO_ABILITY {
+		E_ATTACK,
+		E_CRITICAL,
+		E_MOVE_SPEED,
+	}
+
+	/// <summary>
+	/// Mercenary ability slot, in the order of MercenaryData's ability fields.
+	/// </summary>
+	public enum E_ABILITY {
+		DPS_INCREASE = 1, // 자기자신 dps 증가
+		SELF_JOIN_DPS_INCREASE = 8, // 참여 중일 때 자기자신 dps 증가
+	}
+
+	public enum E_LVEL_UP_COUNT {
+		E_TEN = 10,
+	}
+
+	public enum E_ELF_LEVEL {
+		E_LEVEL_1 = 1,
+	}
+
+	/// <summary>
+	/// Elf row position, as ElfDataManager's SnowElf/MercenaryAttackElf/TapAttackElf/LevelElf.
+	/// </summary>
+	public enum E_ELF_INDEX {
+		E_ELF_RETROSPECT = 3,
+	}
+
 	/// <summary>
 	/// E_MAX sits last so it counts the effect kinds; keep it after every real entry.
 	/// </summary>

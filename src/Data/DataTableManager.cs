@@ -32,6 +32,17 @@ namespace com.alrivex.battlecat.data
         {
         }
 
+        public const int MAX_LEVEL = 1000;
+        public const int EVOLVE_LEVEL = 1000;
+        public const int MAX_SKILL_TYPE = 8;
+
+        public enum SKILL_STATE
+        {
+            E_NONE,
+            E_LOCK,
+            E_PROGRESSBAR,
+        }
+
         /// <summary>
         /// Indices 0 to 7 map to 10, 30, 50, 100, 200, 400, 600 and 800. Any other index, including
         /// a negative one, gives 1000.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using com.alrivex.battlecat.server;
 namespace com.alrivex.battlecat.data
 {
     /// <summary>

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 using com.alrivex.battlecat.message;
+using com.alrivex.battlecat.server;
 
 namespace com.alrivex.battlecat.data
 {

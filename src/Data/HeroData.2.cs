@@ -1,9 +1,6 @@
 using UnityEngine;
-using com.alrivex.battlecat.common;
 using com.alrivex.battlecat.game;
 using com.alrivex.battlecat.message;
-using com.alrivex.battlecat.net;
-using com.alrivex.battlecat.network;
 
 namespace com.alrivex.battlecat.data
 {

@@ -2,7 +2,6 @@ using UnityEngine;
 
 namespace com.alrivex.battlecat.data
 {
-    public delegate void onChangeHeroData();
     /// <summary>
     /// One hero slot; its open state depends on the hero before it in the chain.
     /// </summary>

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using com.alrivex.battlecat.sound;
-using com.alrivex.battlecat.serverData;
-using com.alrivex.battlecat.item;
 
 namespace com.alrivex.battlecat.data
 {

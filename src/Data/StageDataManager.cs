@@ -122,7 +122,7 @@ namespace com.alrivex.battlecat.data
         {
             double dMonsterHp = getStageBaseMonsterHp();
 
-            float fIncrease = GameDataManager.getInstance().treasureDataManager.TreasureList[(int)E_ITEM_TYPE.E_NORMAL_MONSTER_HP].Value * 0.01f;
+            float fIncrease = GameDataManager.getInstance().treasureDataManager.TreasureList[(int)E_TREASURE_INDEX.E_NORMAL_MONSTER_HP].Value * 0.01f;
             // The treasure value is a percentage cut. For example, a value of 10 removes 10% of
             // HP.
             dMonsterHp -= (dMonsterHp * fIncrease);
@@ -167,7 +167,7 @@ namespace com.alrivex.battlecat.data
                 dMonsterHp = getStageBaseMonsterHp() * 10;
             }
 
-            float fIncrease = GameDataManager.getInstance().treasureDataManager.TreasureList[(int)E_ITEM_TYPE.E_BOSS_MONSTER_HP].Value * 0.01f;
+            float fIncrease = GameDataManager.getInstance().treasureDataManager.TreasureList[(int)E_TREASURE_INDEX.E_BOSS_MONSTER_HP].Value * 0.01f;
             dMonsterHp -= (dMonsterHp * fIncrease);
 
             if (double.IsInfinity(dMonsterHp) || double.IsNaN(dMonsterHp))
@@ -213,7 +213,7 @@ namespace com.alrivex.battlecat.data
         {
             double dGold = getStageBaseGold();
 
-            double bGoldIncrease = dGold * GameDataManager.getInstance().treasureDataManager.TreasureList[(int)E_ITEM_TYPE.E_TAP_GOLD_INCREASE].Value * 0.01f;
+            double bGoldIncrease = dGold * GameDataManager.getInstance().treasureDataManager.TreasureList[(int)E_TREASURE_INDEX.E_TAP_GOLD_INCREASE].Value * 0.01f;
 
             double dGoldIcrease = 0;
             // The elf's Value(0) is the percent chance and Value(1) is the percent bonus on a hit.
@@ -259,7 +259,7 @@ namespace com.alrivex.battlecat.data
                 dGold = getStageBaseGold() * 10;
             }
 
-            double dBossGoldIncrease = dGold * GameDataManager.getInstance().treasureDataManager.TreasureList[(int)E_ITEM_TYPE.E_BOSS_GOLD_INCREASE].Value * 0.01f;
+            double dBossGoldIncrease = dGold * GameDataManager.getInstance().treasureDataManager.TreasureList[(int)E_TREASURE_INDEX.E_BOSS_GOLD_INCREASE].Value * 0.01f;
 
             double dBossKillGoldIncrease = 0;
             if (UnityEngine.Random.Range(0, 100) < GameDataManager.getInstance().elfDataManager.TapAttackElf.Value(0))
@@ -289,7 +289,7 @@ namespace com.alrivex.battlecat.data
         {
             // The skill percentage includes the treasure bonus at the moment the skill starts;
             // later treasure changes apply only on the next call.
-            m_fSkillIncrease = fValue + GameDataManager.getInstance().treasureDataManager.TreasureList[(int)E_ITEM_TYPE.E_SKILL_GOLD_INCREASE].Value;
+            m_fSkillIncrease = fValue + GameDataManager.getInstance().treasureDataManager.TreasureList[(int)E_TREASURE_INDEX.E_SKILL_GOLD_INCREASE].Value;
         }
 
         public void endSkillGoldIncrease()

@@ -1,4 +1,5 @@
 using System;
+using System.Numerics;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -126,6 +127,12 @@ namespace RenleZa {
             var firstCharacter = ((char)((numberOfThousandsAfterQ - 1) / 26 + 64)).ToString();
 
             return firstCharacter + lastCharacter;
+        }
+    }
+
+    public static class NumericalFormatterExtension {
+        public static string Format(this double number) {
+            return NumericalFormatter.Format(number);
         }
     }
 }

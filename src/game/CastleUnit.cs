@@ -1,4 +1,3 @@
-using com.alrivex.battlecat.controller;
 using com.alrivex.battlecat.data;
 using com.alrivex.battlecat.game.unit;
 using UnityEngine;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using com.alrivex.battlecat.ai;
-using com.alrivex.battlecat.core;
 using com.alrivex.battlecat.data;
 using com.alrivex.battlecat.game.unit;
 using com.alrivex.battlecat.message;

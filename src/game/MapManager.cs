@@ -217,7 +217,7 @@ namespace com.alrivex.battlecat.game
 							if (mapData.floorIndex != 1)
 								mapData.MapFloor = m_pFloorList [(int)mapData.mapType];
 							else
-								mapData.MapFloor = m_pFloorList [(int)E_MAP_TYPE.BOSS];
+								mapData.MapFloor = m_pFloorList [(int)E_MAP_TYPE.E_END];
 							mapData.MapFloor.gameObject.SetActive(true);
 							mapData.MapFloor.transform.position = mapData.CurrentPosition;
 						}

@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.alrivex.battlecat.common;
 using com.alrivex.battlecat.message;
 using com.alrivex.battlecat.data;
 
@@ -18,7 +17,6 @@ namespace com.alrivex.battlecat.game
 	public delegate void onRemoveMonsterUnit(MonsterUnit pMonsterUnit);
 	public delegate void onFindMonster(BaseUnit pHeroUnit);
 	public delegate void onDieMonsterUnit(MonsterUnit pMonsterUnit);
-	public delegate void onNextStepEvent();
 
 	public delegate void onChangeMercenaryUnit(MercenaryUnit pUnit);
 }

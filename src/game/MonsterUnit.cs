@@ -1,9 +1,6 @@
 using UnityEngine;
-using com.alrivex.battlecat.util;
 using com.alrivex.battlecat.data;
-using com.alrivex.framework.common;
-using com.alrivex.framework;
-using com.alrivex.battlecat.unit;
+using com.alrivex.battlecat.game.unit;
 using com.alrivex.battlecat.message;
 
 

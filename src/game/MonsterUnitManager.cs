@@ -2,11 +2,7 @@ using UnityEngine;
 
 using System.Collections.Generic;
 using com.alrivex.battlecat;
-using com.alrivex.battlecat.util;
 using com.alrivex.battlecat.data;
-using com.alrivex.framework.common;
-using com.alrivex.framework;
-using com.alrivex.battlecat.unit;
 
 namespace com.alrivex.battlecat.game
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using com.alrivex.battlecat.common;
 
 namespace com.alrivex.battlecat.message
 {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using com.alrivex.battlecat;
 using com.alrivex.battlecat.data;
-using com.alrivex.battlecat.etc;
 using LitJson;
 
-using com.alrivex.framework.dataclass;
 
 
 namespace com.alrivex.battlecat.plugin

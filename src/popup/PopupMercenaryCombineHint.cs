@@ -56,7 +56,7 @@ namespace com.alrivex.battlecat.popup
             // line is identified by its first cell (0, 1 or 2) and maps to buttons 3 to 5.
             for (int i = 0; i < m_pMercenaryCombineManager.ActiveCombineList.Count; i++)
             {
-                if (m_pMercenaryCombineManager.ActiveCombineList[i].CombineType == E_COMBINE_TYPE.E_HORIZON)
+                if (m_pMercenaryCombineManager.ActiveCombineList[i].CombineType == 4)
                 {
                     if (m_pMercenaryCombineManager.ActiveCombineList[i].CombineList[0] == 0)
                     {
@@ -71,7 +71,7 @@ namespace com.alrivex.battlecat.popup
                         m_HintSelectButtonList[2].gameObject.SetActive(false);
                     }
                 }
-                else if (m_pMercenaryCombineManager.ActiveCombineList[i].CombineType == E_COMBINE_TYPE.E_VERTICAL)
+                else if (m_pMercenaryCombineManager.ActiveCombineList[i].CombineType == 5)
                 {
                     if (m_pMercenaryCombineManager.ActiveCombineList[i].CombineList[0] == 0)
                     {

@@ -22,7 +22,7 @@ namespace com.alrivex.battlecat.popup
 
         void Awake()
         {
-            this.PopupType = E_POPUP_TYPE.E_MERCENARY_LIST_COMBINE;
+            this.PopupType = E_POPUP_TYPE.E_MERCENARY_HINT_LIST;
         }
 
         public override void open()

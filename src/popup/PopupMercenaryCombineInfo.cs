@@ -39,11 +39,11 @@ namespace com.alrivex.battlecat.popup
             // Reward text is the CombineName template filled with RewardValue.
             this.m_TfAbilityValue.text = LocalizeManager.getInstance().getText(this.m_pCombineData.CombineName, new string[] { this.m_pCombineData.RewardValue.ToString() });
 
-            if (this.m_pCombineData.CombineType == E_COMBINE_TYPE.E_HORIZON)
+            if (this.m_pCombineData.CombineType == 4)
             {
                 HSuccessSlot(this.m_pCombineData.CombineList[0]);
             }
-            else if (this.m_pCombineData.CombineType == E_COMBINE_TYPE.E_VERTICAL)
+            else if (this.m_pCombineData.CombineType == 5)
             {
                 VSuccessSlot(this.m_pCombineData.CombineList[0]);
             }

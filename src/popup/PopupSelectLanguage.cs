@@ -1,9 +1,7 @@
 using com.alrivex.battlecat.data;
-using com.alrivex.battlecat.payment;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
-using com.alrivex.battlecat.utilGD;
 using com.alrivex.battlecat.ui.common;
 
 namespace com.alrivex.battlecat.popup

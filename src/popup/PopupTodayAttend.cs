@@ -2,7 +2,6 @@ using UnityEngine;
 using RenleZa;
 using com.alrivex.battlecat.data;
 using com.alrivex.battlecat.game;
-using com.alrivex.battlecat.shop;
 using UnityEngine.UI;
 
 namespace com.alrivex.battlecat.popup {

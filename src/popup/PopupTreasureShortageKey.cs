@@ -1,5 +1,4 @@
 using com.alrivex.battlecat.data;
-using com.alrivex.battlecat.ui.banishing;
 using UnityEngine;
 using UnityEngine.UI;
 using com.alrivex.battlecat.ui.common;

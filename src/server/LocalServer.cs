@@ -3,9 +3,534 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using com.alrivex.battlecat.data;
+using com.alrivex.battlecat.tutorial;
+using System.IO;
 
 namespace com.alrivex.battlecat.server
 {
+	/// <summary>
+	/// The player's save. Each Local* container below is one JSON file, named after its class,
+	/// under Application.persistentDataPath; they are read at the first getInstance and each is
+	/// written by the save method of its kind. A save first copies the state of the data managers
+	/// into its container; LoadHeroData hands the saved values back to them.
+	/// </summary>
+	public class LocalServer
+	{
+		/// <summary>
+		/// Public like GameDataManager.m_pInstance; once cleared, the next getInstance reads the
+		/// files again.
+		/// </summary>
+		public static LocalServer m_pInstance = null;
+
+		private const int JOIN_COUNT = 9;
+
+		LocalLoginInfo				m_pLoginInfo;
+		LocalPlayerBaseData			m_pPlayerBaseData;
+		LocalStageData				m_pStageData;
+		LocalHeroData				m_pHeroData;
+		LocalMercenary				m_pMercenary;
+		LocalShopDataManager		m_pShopDataManager;
+		LocalElfManager				m_pElfManager;
+		LocalTreasureManager		m_pTreasureManager;
+		LocalSkillDataManager		m_pSkillDataManager;
+		LocalCombineManager			m_pCombineManager;
+		LocalDailyMissionManager	m_pDailyMissionManager;
+		LocalTutorialManager		m_pTutorialManager;
+		LocalAttendData				m_pAttendData;
+		LocalGameRecord				m_pGameRecord;
+		LocalGameOption				m_pGameOption;
+
+		public static LocalServer getInstance()
+		{
+			if (m_pInstance == null)
+			{
+				m_pInstance = new LocalServer();
+				m_pInstance.LoadLocalData();
+			}
+
+			return m_pInstance;
+		}
+
+		#region 프로퍼티
+		public LocalLoginInfo getLocalLoginInfo						{ get { return m_pLoginInfo; } }
+		public LocalPlayerBaseData getLocalPlayerBaseData			{ get { return m_pPlayerBaseData; } }
+		public LocalStageData getLocalStageData						{ get { return m_pStageData; } }
+		public LocalHeroData getLocalHeroData						{ get { return m_pHeroData; } }
+		public LocalMercenary getLocalMercenary						{ get { return m_pMercenary; } }
+		public LocalShopDataManager getLocalShopDataManager			{ get { return m_pShopDataManager; } }
+		public LocalElfManager getLocalElfManager					{ get { return m_pElfManager; } }
+		public LocalTreasureManager getLocalTreasureManager			{ get { return m_pTreasureManager; } }
+		public LocalSkillDataManager getLocalSkillDataManager		{ get { return m_pSkillDataManager; } }
+		public LocalCombineManager getLocalCombineManager			{ get { return m_pCombineManager; } }
+		public LocalDailyMissionManager getLocalDailyMissionManager	{ get { return m_pDailyMissionManager; } }
+		public LocalTutorialManager getLocalTutorialManager			{ get { return m_pTutorialManager; } }
+		public LocalAttendData getLocalAttendData					{ get { return m_pAttendData; } }
+		public LocalGameRecord getLocalGameRecord					{ get { return m_pGameRecord; } }
+		public LocalGameOption getLocalOption						{ get { return m_pGameOption; } }
+		#endregion
+
+		#region 불러오기
+		/// <summary>
+		/// Reads every container that has a file; one without a file keeps what it holds, or
+		/// starts new.
+		/// </summary>
+		public void LoadLocalData()
+		{
+			m_pLoginInfo = load(m_pLoginInfo);
+			m_pPlayerBaseData = load(m_pPlayerBaseData);
+			m_pStageData = load(m_pStageData);
+			m_pHeroData = load(m_pHeroData);
+			m_pMercenary = load(m_pMercenary);
+			m_pShopDataManager = load(m_pShopDataManager);
+			m_pElfManager = load(m_pElfManager);
+			m_pTreasureManager = load(m_pTreasureManager);
+			m_pSkillDataManager = load(m_pSkillDataManager);
+			m_pCombineManager = load(m_pCombineManager);
+			m_pDailyMissionManager = load(m_pDailyMissionManager);
+			m_pTutorialManager = load(m_pTutorialManager);
+			m_pAttendData = load(m_pAttendData);
+			m_pGameRecord = load(m_pGameRecord);
+			m_pGameOption = load(m_pGameOption);
+
+			initLocalData();
+		}
+
+		/// <summary>
+		/// The tutorial flags and the three saved decks are read by index before anything saves
+		/// them, so they start at full length; -1 marks an empty deck slot.
+		/// </summary>
+		void initLocalData()
+		{
+			if (m_pTutorialManager.Tutorial == null)
+				m_pTutorialManager.Tutorial = new bool[(int)E_TUTORIAL.E_MAX];
+
+			if (m_pMercenary.EquipMercenary1 == null) m_pMercenary.EquipMercenary1 = newJoinList();
+			if (m_pMercenary.EquipMercenary2 == null) m_pMercenary.EquipMercenary2 = newJoinList();
+			if (m_pMercenary.EquipMercenary3 == null) m_pMercenary.EquipMercenary3 = newJoinList();
+		}
+
+		int[] newJoinList()
+		{
+			int[] pJoinList = new int[JOIN_COUNT];
+			for (int i = 0; i < pJoinList.Length; i++)
+				pJoinList[i] = -1;
+			return pJoinList;
+		}
+
+		/// <summary>
+		/// Writes one container as it came from the Firebase server; LoadLocalData reads it in.
+		/// </summary>
+		public void SaveServerData(string szName, string szJson)
+		{
+			File.WriteAllText(getPath(szName), szJson);
+		}
+
+		/// <summary>
+		/// No save of the player's base data means a new player.
+		/// </summary>
+		public bool isNewUser()
+		{
+			return !isSaved(typeof(LocalPlayerBaseData).Name);
+		}
+
+		/// <summary>
+		/// Hands the saved values to the data managers. GameDataManager calls it after every
+		/// manager is built and bound and before their levels are worked out. A container that was
+		/// never saved leaves its manager with what it built from the tables; a new player starts
+		/// with the table's gold and cash.
+		/// </summary>
+		public void LoadHeroData()
+		{
+			GameDataManager pGameData = GameDataManager.getInstance();
+
+			if (isNewUser())
+			{
+				m_pPlayerBaseData.Gold = GameData.INIT_GOLD;
+				m_pPlayerBaseData.FreeCash = GameData.INIT_CASH;
+			}
+			pGameData.Gold = m_pPlayerBaseData.Gold;
+			pGameData.FreeCash = m_pPlayerBaseData.FreeCash;
+			pGameData.InappCash = m_pPlayerBaseData.InappCash;
+			pGameData.Key = m_pPlayerBaseData.Key;
+			pGameData.ResurrectionCount = m_pPlayerBaseData.ResurrectionCount;
+			pGameData.GoldSoleCount = m_pPlayerBaseData.GoldSoleCount;
+			pGameData.ViewGoldSoleTime = m_pPlayerBaseData.ViewGoldSoleTime;
+
+			if (isSaved(typeof(LocalStageData).Name))
+			{
+				StageDataManager pStage = pGameData.stageDataManager;
+				pStage.currentMainStage = m_pStageData.MainStage;
+				pStage.currentSubStage = m_pStageData.SubStage;
+				pStage.currentMonstIndex = m_pStageData.StageMonster;
+				pStage.isWaitBossBattle = m_pStageData.bWaitBoss;
+			}
+
+			// Treasure and elf levels go first: the hero and mercenary prices and attacks read them.
+			if (isSaved(typeof(LocalTreasureManager).Name))
+				pGameData.treasureDataManager.setLocalData(m_pTreasureManager.TreasureList);
+
+			if (isSaved(typeof(LocalElfManager).Name))
+				pGameData.elfDataManager.setLocalData(m_pElfManager.ElfList);
+
+			if (isSaved(typeof(LocalHeroData).Name))
+				loadHero(pGameData.heroDataManager);
+
+			if (isSaved(typeof(LocalSkillDataManager).Name))
+			{
+				List<HeroSkillData> pSkillList = pGameData.heroDataManager.HeroSkillList;
+				for (int i = 0; i < m_pSkillDataManager.HeroSkillList.Length; i++)
+					pSkillList[i].setSaveData(m_pSkillDataManager.HeroSkillList[i].Level, m_pSkillDataManager.HeroSkillList[i].EndSkillCoolTime);
+			}
+
+			// The formations found go before the deck, whose check then marks what it satisfies.
+			if (isSaved(typeof(LocalCombineManager).Name))
+			{
+				MercenaryCombineManager pCombine = pGameData.mercenaryDataManager.MercenaryCombineManager;
+				int nOpenCount = 0;
+				for (int i = 0; i < m_pCombineManager.LocalCombineLibraryList.Length; i++)
+				{
+					pCombine.setCombineLocalData(m_pCombineManager.LocalCombineLibraryList[i]);
+					if (m_pCombineManager.LocalCombineLibraryList[i].bOpen) nOpenCount++;
+				}
+				pCombine.OpenCount = nOpenCount;
+			}
+
+			if (isSaved(typeof(LocalMercenary).Name))
+				loadMercenary(pGameData.mercenaryDataManager);
+
+			if (isSaved(typeof(LocalShopDataManager).Name))
+				pGameData.shopDataManager.setLocalData(m_pShopDataManager.LocalShopDataList);
+
+			if (isSaved(typeof(LocalDailyMissionManager).Name))
+				pGameData.dailyMissionDataManager.setLocalData(m_pDailyMissionManager.LocalDailyMissionDataList);
+
+			if (isSaved(typeof(LocalAttendData).Name))
+			{
+				pGameData.todayAttendData.RewardDay = m_pAttendData.RewardDay;
+				pGameData.todayAttendData.isTodayReward = m_pAttendData.GetTodayReward;
+				pGameData.todayAttendData.LastRewardTime = m_pAttendData.LastRewardTime;
+			}
+		}
+
+		/// <summary>
+		/// Opens the owned units (HaveHeroUnitList is indexed by HeroData.Index) and equips the
+		/// saved one.
+		/// </summary>
+		void loadHero(HeroDataManager pHero)
+		{
+			pHero.Level = m_pHeroData.Level;
+
+			foreach (List<HeroData> pList in pHero.HeroDataList.Values)
+			{
+				for (int i = 0; i < pList.Count; i++)
+				{
+					if (m_pHeroData.HaveHeroUnitList[pList[i].Index])
+						pList[i].open(true);
+
+					if (pList[i].Index == m_pHeroData.EquipHeroUnit)
+						pHero.changeUnit(pList[i].Category, pList[i].SubIndex);
+				}
+			}
+			pHero.setUnitIncreaseRate();
+		}
+
+		/// <summary>
+		/// Mercenaries are matched by list position (= table Index). The deck of the saved set is
+		/// joined slot by slot, as MercenaryDataManager.changeJoinInventory does.
+		/// </summary>
+		void loadMercenary(MercenaryDataManager pMercenary)
+		{
+			List<MercenaryData> pList = pMercenary.MercenaryList;
+			int nOpenCount = 0;
+			for (int i = 0; i < m_pMercenary.LocalMercenaryData.Length; i++)
+			{
+				LocalMercenaryData pData = m_pMercenary.LocalMercenaryData[i];
+				pList[i].Level = pData.Level;
+				pList[i].openSkillIndex = pData.LearnSkill;
+				pList[i].setSternTime(pData.sternTime);
+				pList[i].joinIndex = pData.JoinIndex;
+				if (pData.Level > 0) nOpenCount++;
+			}
+			pMercenary.OpenMercenaryCount = nOpenCount;
+
+			pMercenary.JoinInventoryIndex = m_pMercenary.JoinInventoryIndex;
+			int[] pJoinList = getJoinList(m_pMercenary.JoinInventoryIndex);
+			for (int i = 0; i < pJoinList.Length; i++)
+			{
+				if (pJoinList[i] == -1) continue;
+				pMercenary.setJoinData(pList[pJoinList[i]], i);
+			}
+			pMercenary.checkCombine(false);
+		}
+
+		int[] getJoinList(int nJoinInventoryIndex)
+		{
+			if (nJoinInventoryIndex == 0) return m_pMercenary.EquipMercenary1;
+			if (nJoinInventoryIndex == 1) return m_pMercenary.EquipMercenary2;
+			return m_pMercenary.EquipMercenary3;
+		}
+		#endregion
+
+		#region 저장
+		public void saveBaseData()
+		{
+			GameDataManager pGameData = GameDataManager.getInstance();
+			m_pPlayerBaseData.Gold = pGameData.Gold;
+			m_pPlayerBaseData.FreeCash = pGameData.FreeCash;
+			m_pPlayerBaseData.InappCash = pGameData.InappCash;
+			m_pPlayerBaseData.Key = pGameData.Key;
+			m_pPlayerBaseData.ResurrectionCount = pGameData.ResurrectionCount;
+			m_pPlayerBaseData.GoldSoleCount = pGameData.GoldSoleCount;
+			m_pPlayerBaseData.ViewGoldSoleTime = pGameData.ViewGoldSoleTime;
+			// GameTimer.checkNewDay looks for a daily reset only once a save has stamped this.
+			m_pPlayerBaseData.LastUpdate = pGameData.CurrentTime;
+			save(m_pPlayerBaseData);
+		}
+
+		public void SaveStageData()
+		{
+			StageDataManager pStage = GameDataManager.getInstance().stageDataManager;
+			m_pStageData.MainStage = pStage.currentMainStage;
+			m_pStageData.SubStage = pStage.currentSubStage;
+			m_pStageData.StageMonster = pStage.currentMonstIndex;
+			m_pStageData.bWaitBoss = pStage.isWaitBossBattle;
+			save(m_pStageData);
+		}
+
+		public void saveHeroData()
+		{
+			HeroDataManager pHero = GameDataManager.getInstance().heroDataManager;
+			m_pHeroData.Level = pHero.Level;
+			m_pHeroData.EquipHeroUnit = pHero.CurrentSelectHeroData.Index;
+			m_pHeroData.HaveHeroUnitList = new bool[pHero.UnitLength];
+			foreach (List<HeroData> pList in pHero.HeroDataList.Values)
+			{
+				for (int i = 0; i < pList.Count; i++)
+					m_pHeroData.HaveHeroUnitList[pList[i].Index] = pList[i].isOpen;
+			}
+			save(m_pHeroData);
+		}
+
+		public void saveSkillData()
+		{
+			List<HeroSkillData> pSkillList = GameDataManager.getInstance().heroDataManager.HeroSkillList;
+			m_pSkillDataManager.HeroSkillList = new LocalHeroSkillData[pSkillList.Count];
+			for (int i = 0; i < pSkillList.Count; i++)
+			{
+				m_pSkillDataManager.HeroSkillList[i] = new LocalHeroSkillData
+				{
+					Index = pSkillList[i].Index,
+					Level = pSkillList[i].Level,
+					EndSkillCoolTime = pSkillList[i].CoolTime,
+				};
+			}
+			save(m_pSkillDataManager);
+		}
+
+		/// <summary>
+		/// Also writes the deck of the current set, since the deck popups change it without
+		/// saveJoinData.
+		/// </summary>
+		public void saveMercenaryData()
+		{
+			MercenaryDataManager pMercenary = GameDataManager.getInstance().mercenaryDataManager;
+			List<MercenaryData> pList = pMercenary.MercenaryList;
+			m_pMercenary.LocalMercenaryData = new LocalMercenaryData[pList.Count];
+			for (int i = 0; i < pList.Count; i++)
+			{
+				m_pMercenary.LocalMercenaryData[i] = new LocalMercenaryData
+				{
+					Index = pList[i].index,
+					bJoin = pList[i].isJoin,
+					JoinIndex = pList[i].joinIndex,
+					Level = pList[i].Level,
+					LearnSkill = pList[i].openSkillIndex,
+					sternTime = pList[i].endSternTimer,
+				};
+			}
+
+			m_pMercenary.JoinInventoryIndex = pMercenary.JoinInventoryIndex;
+			int[] pJoinList = getJoinList(pMercenary.JoinInventoryIndex);
+			for (int i = 0; i < pJoinList.Length; i++)
+				pJoinList[i] = pMercenary.JoinList[i] != null ? pMercenary.JoinList[i].index : -1;
+			save(m_pMercenary);
+		}
+
+		/// <summary>
+		/// Puts mercenary nIndex (-1 = none) in slot nJoinIndex of the current set.
+		/// </summary>
+		public void saveJoinData(int nIndex, int nJoinIndex)
+		{
+			getJoinList(GameDataManager.getInstance().mercenaryDataManager.JoinInventoryIndex)[nJoinIndex] = nIndex;
+			save(m_pMercenary);
+		}
+
+		public void saveShopData()
+		{
+			List<ShopData> pList = GameDataManager.getInstance().shopDataManager.ShopList;
+			m_pShopDataManager.LocalShopDataList = new LocalShopData[pList.Count];
+			for (int i = 0; i < pList.Count; i++)
+			{
+				m_pShopDataManager.LocalShopDataList[i] = new LocalShopData
+				{
+					Index = pList[i].Index,
+					BuyCount = pList[i].BuyCount,
+					EndTime = pList[i].EndTime,
+					Count = pList[i].ItemCount,
+				};
+			}
+			save(m_pShopDataManager);
+		}
+
+		public void saveElfData()
+		{
+			List<ElfData> pList = GameDataManager.getInstance().elfDataManager.ElfDataList;
+			m_pElfManager.ElfList = new int[pList.Count];
+			for (int i = 0; i < pList.Count; i++)
+				m_pElfManager.ElfList[i] = pList[i].Level;
+			save(m_pElfManager);
+		}
+
+		public void saveTreasureData()
+		{
+			List<TreasureData> pList = GameDataManager.getInstance().treasureDataManager.TreasureList;
+			m_pTreasureManager.TreasureList = new int[pList.Count];
+			for (int i = 0; i < pList.Count; i++)
+				m_pTreasureManager.TreasureList[i] = pList[i].Level;
+			save(m_pTreasureManager);
+		}
+
+		public void saveCombineData()
+		{
+			List<MercenaryCombineData> pList = GameDataManager.getInstance().mercenaryDataManager.MercenaryCombineManager.CombineList;
+			m_pCombineManager.LocalCombineLibraryList = new LocalCombineLibrary[pList.Count];
+			for (int i = 0; i < pList.Count; i++)
+				m_pCombineManager.LocalCombineLibraryList[i] = new LocalCombineLibrary { Index = pList[i].Index, bOpen = pList[i].isOpen };
+			save(m_pCombineManager);
+		}
+
+		public void saveDailyMission()
+		{
+			List<DailyMissionData> pList = GameDataManager.getInstance().dailyMissionDataManager.getDailyList;
+			m_pDailyMissionManager.LocalDailyMissionDataList = new LocalDailyMissionCoordData[pList.Count];
+			for (int i = 0; i < pList.Count; i++)
+				m_pDailyMissionManager.LocalDailyMissionDataList[i] = new LocalDailyMissionCoordData { Value = pList[i].Value, RewardIndex = pList[i].Reward };
+			save(m_pDailyMissionManager);
+		}
+
+		/// <summary>
+		/// The whole mission list is written, this mission with it.
+		/// </summary>
+		public void saveDailyMission(DailyMissionData pDailyMissionData)
+		{
+			saveDailyMission();
+		}
+
+		public void saveTodayAttend()
+		{
+			TodayAttendData pAttend = GameDataManager.getInstance().todayAttendData;
+			m_pAttendData.RewardDay = pAttend.RewardDay;
+			m_pAttendData.GetTodayReward = pAttend.isTodayReward;
+			m_pAttendData.LastRewardTime = pAttend.LastRewardTime;
+			save(m_pAttendData);
+		}
+
+		public void saveTutorial(int nTutorial, bool bClear)
+		{
+			m_pTutorialManager.Tutorial[nTutorial] = bClear;
+			save(m_pTutorialManager);
+		}
+
+		public void saveOptionData()			{	save(m_pGameOption);	}
+		public void saveGameRecord()			{	save(m_pGameRecord);	}
+		public void SaveLoginInfo()				{	save(m_pLoginInfo);		}
+
+		public void SaveAllData()
+		{
+			SaveLoginInfo();
+			saveBaseData();
+			SaveStageData();
+			saveHeroData();
+			saveSkillData();
+			saveMercenaryData();
+			saveShopData();
+			saveElfData();
+			saveTreasureData();
+			saveCombineData();
+			saveDailyMission();
+			save(m_pTutorialManager);
+			saveTodayAttend();
+			saveGameRecord();
+			saveOptionData();
+		}
+		#endregion
+
+		#region 제거
+		/// <summary>
+		/// Resets every container through its remove() and deletes its file, so isNewUser is true
+		/// again. The options stay: they have no remove() and belong to the device.
+		/// </summary>
+		public void DeleteLocalData()
+		{
+			m_pLoginInfo.remove();				delete(m_pLoginInfo);
+			m_pPlayerBaseData.remove();			delete(m_pPlayerBaseData);
+			m_pStageData.remove();				delete(m_pStageData);
+			m_pHeroData.remove();				delete(m_pHeroData);
+			m_pMercenary.remove();				delete(m_pMercenary);
+			m_pShopDataManager.remove();		delete(m_pShopDataManager);
+			m_pElfManager.remove();				delete(m_pElfManager);
+			m_pTreasureManager.remove();		delete(m_pTreasureManager);
+			m_pSkillDataManager.remove();		delete(m_pSkillDataManager);
+			m_pCombineManager.remove();			delete(m_pCombineManager);
+			m_pDailyMissionManager.remove();	delete(m_pDailyMissionManager);
+			m_pTutorialManager.remove();		delete(m_pTutorialManager);
+			m_pAttendData.remove();				delete(m_pAttendData);
+			m_pGameRecord.remove();				delete(m_pGameRecord);
+
+			initLocalData();
+		}
+		#endregion
+
+		/// <summary>
+		/// The table key is not part of this project, so no key is given: the encrypted table
+		/// path fails where it decrypts, and only the plain tables from Resources load.
+		/// </summary>
+		public KeyData GetTypeAesData(string szType)
+		{
+			return null;
+		}
+
+		#region 파일
+		string getPath(string szName)
+		{
+			return Path.Combine(Application.persistentDataPath, szName + ".json");
+		}
+
+		bool isSaved(string szName)
+		{
+			return File.Exists(getPath(szName));
+		}
+
+		T load<T>(T pData) where T : class, new()
+		{
+			string szPath = getPath(typeof(T).Name);
+			if (File.Exists(szPath))
+				return JsonUtility.FromJson<T>(File.ReadAllText(szPath));
+			return pData ?? new T();
+		}
+
+		void save<T>(T pData)
+		{
+			File.WriteAllText(getPath(typeof(T).Name), JsonUtility.ToJson(pData));
+		}
+
+		void delete<T>(T pData)
+		{
+			File.Delete(getPath(typeof(T).Name));
+		}
+		#endregion
+	}
+
 	/// <summary>
 	/// Store login type.
 	/// </summary>

@@ -1287,7 +1287,7 @@ namespace com.alrivex.battlecat.game.unit
                 // blend mode.
                 if (m_pCharacterData.ResourceName.Equals("262_e"))
                 {
-                    if (m_pModelCoord[i].eBlend != E_BLEND.E_NONE)
+                    if (m_pModelCoord[i].eBlend != E_BLEND.E_ALPHA)
                     {
                         pSprite.material.shader = Shader.Find("2DxFX/Standard/Additive");
                     }

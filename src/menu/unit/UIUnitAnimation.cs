@@ -897,9 +897,9 @@ namespace com.alrivex.battlecat.menu.unit
 					pRectTransform.transform.SetParent(m_pParent);
 				}
 
-				// Any blend other than NORMAL switches the material's shader to an additive one.
+				// Any blend other than E_ALPHA (0) switches the material's shader to an additive one.
 				// This uses pImage, which is only created when nNo is not -1.
-				if(m_pModelCoord[i].eBlend!=E_BLEND.NORMAL)
+				if(m_pModelCoord[i].eBlend!=E_BLEND.E_ALPHA)
 				{
 					pImage.material.shader = Shader.Find("2DxFX/Standard/Additive");
 				}

@@ -53,6 +53,12 @@ namespace com.alrivex.battlecat.ui.menu
 		private bool m_bOpenOnceButton;
 		private int m_nButtonState;
 
+		public class BUTTON_MODE
+		{
+			public const int MODE_LEVEL_UP = 0;
+			public const int MODE_UPGRADE = 1;
+		}
+
 		/// <summary>
 		/// <para>desc : 동료의 데이터를 설정합니다.</para>
 		/// </summary>

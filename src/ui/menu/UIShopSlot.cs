@@ -8,11 +8,8 @@ using com.alrivex.battlecat;
 using UnityEngine.EventSystems;
 using com.alrivex.battlecat.plugin;
 using com.alrivex.battlecat.popup;
-using com.alrivex.battlecat.net;
-using Unity;
 using LitJson;
 using System.Collections.Generic;
-using dalvidor.common.service;
 
 namespace com.alrivex.battlecat.ui.menu {
     /// <summary>

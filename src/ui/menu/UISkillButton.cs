@@ -8,10 +8,7 @@ using com.alrivex.battlecat;
 using UnityEngine.EventSystems;
 using com.alrivex.battlecat.plugin;
 using com.alrivex.battlecat.popup;
-using com.alrivex.battlecat.net;
-using Unity;
 using LitJson;
-using dalvidor.common.service;
 using System;
 
 

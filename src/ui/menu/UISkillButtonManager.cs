@@ -3,8 +3,6 @@ using UnityEngine;
 
 using System.Collections.Generic;
 using com.alrivex.battlecat.data;
-using dalvidor.common.service;
-using com.alrivex.battlecat.net;
 using com.alrivex.battlecat.popup;
 
 

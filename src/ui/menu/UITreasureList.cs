@@ -4,8 +4,6 @@ using UnityEngine.UI;
 
 using com.alrivex.battlecat.data;
 using System.Collections.Generic;
-using dalvidor.common.service;
-using com.alrivex.battlecat.net;
 using com.alrivex.battlecat.popup;
 
 

@@ -5,7 +5,6 @@ using UnityEngine.UI;
 
 using UnityEngine.Purchasing;
 
-using com.alrivex.battlecat.net;
 using UnityEngine.EventSystems;
 using com.alrivex.battlecat.plugin;
 using com.alrivex.battlecat.popup;

@@ -2,8 +2,6 @@ using RenleZa;
 using UnityEngine;
 using UnityEngine.UI;
 using com.alrivex.battlecat.data;
-using dalvidor.common.service;
-using com.alrivex.battlecat.net;
 using com.alrivex.battlecat.popup;
 
 namespace Assets.Scripts.ui.menu.treasure {

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something BundleManager waits for until it has loaded.
+/// </summary>
+public interface IAsyncLoader
+{
+    bool IsLoaded { get; }
+}

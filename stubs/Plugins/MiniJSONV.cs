@@ -1,0 +1,48 @@
+// Stands in for MiniJSONV (a MiniJSON variant bundled with the game's plugins): Json.Deserialize,
+// handed on to System.Text.Json. Gives what MiniJSON gives: Dictionary<string, object>,
+// List<object>, string, long, double, bool or null; null for text that is not JSON.
+using System.Collections.Generic;
+using System.Text.Json;
+
+namespace MiniJSONV
+{
+    public static class Json
+    {
+        public static object Deserialize(string json)
+        {
+            if (json == null)
+                return null;
+            try
+            {
+                using (JsonDocument doc = JsonDocument.Parse(json))
+                    return ToObject(doc.RootElement);
+            }
+            catch (JsonException)
+            {
+                return null;
+            }
+        }
+
+        static object ToObject(JsonElement e)
+        {
+            switch (e.ValueKind)
+            {
+                case JsonValueKind.Object:
+                    Dictionary<string, object> dict = new Dictionary<string, object>();
+                    foreach (JsonProperty p in e.EnumerateObject())
+                        dict[p.Name] = ToObject(p.Value);
+                    return dict;
+                case JsonValueKind.Array:
+                    List<object> list = new List<object>();
+                    foreach (JsonElement item in e.EnumerateArray())
+                        list.Add(ToObject(item));
+                    return list;
+                case JsonValueKind.String: return e.GetString();
+                case JsonValueKind.Number: return e.TryGetInt64(out long l) ? (object)l : e.GetDouble();
+                case JsonValueKind.True: return true;
+                case JsonValueKind.False: return false;
+                default: return null;
+            }
+        }
+    }
+}

@@ -1,0 +1,7 @@
+// Stand-in for the Unity engine (headless): UnityEngine.Canvas, the root of a UI tree (nothing is drawn).
+namespace UnityEngine
+{
+    public sealed class Canvas : Behaviour
+    {
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine (headless): UnityEngine.UIVertex, one vertex of a UI mesh.
+namespace UnityEngine
+{
+    public struct UIVertex
+    {
+        public Vector3 position;
+        public Color32 color;
+        public Vector2 uv0;
+        public Vector2 uv1;
+    }
+}
