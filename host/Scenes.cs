@@ -48,6 +48,12 @@ namespace BattleCat.Host
             Length(typeof(TabButtonManager), 5, "m_ButtonList");
             EngineHost.RegisterFieldComponents(typeof(TabButtonManager), "m_ButtonList", typeof(PopupHeroManageTab));
             EngineHost.RegisterFieldComponents(typeof(GameScene), "m_StageCamera", typeof(Camera), typeof(StageCameraController));
+            EngineHost.RegisterFieldComponents(typeof(GameScene), "m_ResurrectionEffect", typeof(Animator), typeof(AnimationSingleEvent));
+            EngineHost.RegisterFieldComponents(typeof(GameScene), "m_StartCastleUnit", typeof(Animator), typeof(StartCastleUnit));
+            EngineHost.RegisterFieldComponents(typeof(UIHeroLevelUpSlot), "m_LevelUpEffect", typeof(AnimationSingleEvent));
+            EngineHost.RegisterFieldComponents(typeof(UIMercenarySlot), "m_LevelUpEffect", typeof(AnimationSingleEvent));
+            EngineHost.RegisterFieldComponents(typeof(UIBottomButton), "m_MenuButton", typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image));
+            EngineHost.RegisterFieldComponents(typeof(UIMercenaryPage), "m_AllSkillLearnButton", typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image));
 
             EngineHost.RegisterScene("Title", () =>
             {
@@ -60,6 +66,7 @@ namespace BattleCat.Host
                 EngineHost.CreateRoot("Managers", typeof(GameEffectManager), typeof(PopupManager));
                 foreach (Popup popup in EngineHost.Objects<Popup>().ToArray()) popup.gameObject.SetActive(false);
                 EngineHost.CreateRoot("Game", typeof(GameScene));
+                EngineHost.CreateRoot("Top", typeof(UIGoldView), typeof(UICashView), typeof(UITopInfo), typeof(UITopMissionButton));
             });
         }
 

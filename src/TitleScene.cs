@@ -3,6 +3,7 @@ using UnityEngine;
 using com.alrivex.battlecat.data;
 using com.alrivex.battlecat.plugin;
 using com.alrivex.battlecat.server;
+using com.alrivex.battlecat.sound;
 
 namespace com.alrivex.battlecat
 {
@@ -31,12 +32,19 @@ namespace com.alrivex.battlecat
 			DataTableManager.getInstance().loadDataTable();
 			LocalizeManager.getInstance().LangType = (E_LOCAL_TYPE)LocalServer.getInstance().getLocalOption.Language;
 
+			SoundManager.instance.StartLoadBgm();
+			while (!SoundManager.instance.isLoadBgm)
+			{
+				yield return null;
+			}
+
 			Singleton<FireBaseManager>.Instance.FireBaseInit();
 			AdmobManager.Instance.InitAsSDK();
 			Singleton<PushNotiManager>.Instance.InitPushNoti();
 
 			if (LocalServer.getInstance().getLocalLoginInfo.LoginType == (int)DefineType.eLoginType.NONE)
 			{
+				SceneChanger.instance.disable();
 				m_pLoginSelect.SetActive(true);
 			}
 			else

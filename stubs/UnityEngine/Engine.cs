@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -396,9 +397,9 @@ namespace UnityEngine
 
         static object Make(Type ft, string name, Transform parent, int depth, List<Component> chain, Type[] carry = null)
         {
-            if (ft == typeof(GameObject)) return NewChild(name, parent);
+            if (ft == typeof(GameObject) && carry == null) return NewChild(name, parent);
             if (typeof(Transform).IsAssignableFrom(ft)) return NewChild(name, parent).transform;
-            if (typeof(Component).IsAssignableFrom(ft))
+            if (typeof(Component).IsAssignableFrom(ft) || ft == typeof(GameObject))
             {
                 if (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) return null;
                 if (s_singletons.Contains(ft) || s_rootTypes.Contains(ft))
@@ -415,7 +416,8 @@ namespace UnityEngine
                 if (depth >= WireDepth) return null;
                 GameObject child = NewChild(name, parent);
                 Component result = null;
-                foreach (Type ct in carry ?? new[] { ft })
+                if (carry == null || (ft != typeof(GameObject) && !Array.Exists(carry, ft.IsAssignableFrom))) carry = new[] { ft }.Concat(carry ?? Type.EmptyTypes).ToArray();
+                foreach (Type ct in carry)
                 {
                     Component comp = child.AddComponent(ct);
                     chain.Add(comp);
@@ -423,7 +425,7 @@ namespace UnityEngine
                     chain.RemoveAt(chain.Count - 1);
                     if (result == null && ft.IsInstanceOfType(comp)) result = comp;
                 }
-                return result;
+                return ft == typeof(GameObject) ? child : result;
             }
             return ft.IsAbstract || ft == typeof(Object) ? null : Blank(ft, name);
         }

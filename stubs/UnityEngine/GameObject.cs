@@ -57,6 +57,8 @@ namespace UnityEngine
                 return m_transform;
             }
             if (type.Namespace == "UnityEngine.UI") UseRectTransform();
+            foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (GetComponent(required.m_Type0) == null) AddComponent(required.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = this;
             m_components.Add(c);
