@@ -44,7 +44,13 @@ namespace BattleCat.Host
             switch (words[0])
             {
                 case "wait": EngineHost.Run(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-                case "tap": EngineHost.Touch(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture)); EngineHost.Run(0.1f); break;
+                case "tap":
+                    for (int i = words.Length > 3 ? int.Parse(words[3]) : 1; i > 0; i--)
+                    {
+                        EngineHost.Touch(float.Parse(words[1], CultureInfo.InvariantCulture), float.Parse(words[2], CultureInfo.InvariantCulture));
+                        EngineHost.Run(0.1f);
+                    }
+                    break;
                 case "press": Press(words[1], words.Length > 2 ? words[2] : null); EngineHost.Frame(); break;
                 case "key": EngineHost.Key(Enum.Parse<KeyCode>(words[1], true)); EngineHost.Run(0.1f); break;
                 case "pause": EngineHost.Pause(true); EngineHost.Frame(); break;

@@ -55,6 +55,9 @@ namespace BattleCat.Host
             EngineHost.RegisterFieldComponents(typeof(UIBottomButton), "m_MenuButton", typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image));
             EngineHost.RegisterFieldComponents(typeof(UIMercenaryPage), "m_AllSkillLearnButton", typeof(UnityEngine.UI.Button), typeof(UnityEngine.UI.Image));
 
+            // A road segment's end marker 16 units right of its start: the five monsters of a floor stand 5 to 13 units in.
+            EngineHost.RegisterSetup(typeof(MapFloor), c => ((MapFloor)c).m_EndPosition.localPosition = new Vector3(16f, 0f, 0f));
+
             EngineHost.RegisterScene("Title", () =>
             {
                 Persistent();

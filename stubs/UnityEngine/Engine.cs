@@ -27,6 +27,7 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Action> s_scenes = new Dictionary<string, Action>();
         internal static readonly Dictionary<(Type, string), int> s_arrayLengths = new Dictionary<(Type, string), int>();
         internal static readonly Dictionary<(Type, string), Type[]> s_fieldComponents = new Dictionary<(Type, string), Type[]>();
+        internal static readonly Dictionary<Type, Action<Component>> s_setups = new Dictionary<Type, Action<Component>>();
         internal static readonly HashSet<Type> s_singletons = new HashSet<Type>();
         internal static readonly HashSet<Type> s_rootTypes = new HashSet<Type>();
         internal static string s_pendingScene;
@@ -385,6 +386,7 @@ namespace UnityEngine
                     else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
                         f.SetValue(c, Activator.CreateInstance(ft));
                 }
+            if (s_setups.TryGetValue(c.GetType(), out Action<Component> setup)) setup(c);
         }
 
         static GameObject NewChild(string name, Transform parent)

@@ -35,6 +35,9 @@ namespace UnityEngine
         // object holds more than the field's own type (a camera beside its controller, a tab subclass in a tab list).
         public static void RegisterFieldComponents(Type declaringType, string field, params Type[] components) => Engine.s_fieldComponents[(declaringType, field)] = components;
 
+        // What the scene or prefab file sets beyond the wiring (a marker's position), run on each wired component of that type.
+        public static void RegisterSetup(Type type, Action<Component> setup) => Engine.s_setups[type] = setup;
+
         public static void RegisterSceneSingleton(Type type) => Engine.s_singletons.Add(type);
 
         public static void RegisterPrefab(string resourcePath, params Type[] components) => Resources.s_prefabs[resourcePath] = components;
