@@ -49,6 +49,7 @@ namespace BattleCat.Host
             EngineHost.RegisterFieldComponents(typeof(TabButtonManager), "m_ButtonList", typeof(PopupHeroManageTab));
             EngineHost.RegisterFieldComponents(typeof(GameScene), "m_StageCamera", typeof(Camera), typeof(StageCameraController));
             EngineHost.RegisterFieldComponents(typeof(GameScene), "m_ResurrectionEffect", typeof(Animator), typeof(AnimationSingleEvent));
+            EngineHost.RegisterAnimationEvent("ResurrectionEffect", 1f, "onFinishEvent");
             EngineHost.RegisterFieldComponents(typeof(GameScene), "m_StartCastleUnit", typeof(Animator), typeof(StartCastleUnit));
             EngineHost.RegisterFieldComponents(typeof(UIHeroLevelUpSlot), "m_LevelUpEffect", typeof(AnimationSingleEvent));
             EngineHost.RegisterFieldComponents(typeof(UIMercenarySlot), "m_LevelUpEffect", typeof(AnimationSingleEvent));
@@ -57,6 +58,24 @@ namespace BattleCat.Host
 
             // A road segment's end marker 16 units right of its start: the five monsters of a floor stand 5 to 13 units in.
             EngineHost.RegisterSetup(typeof(MapFloor), c => ((MapFloor)c).m_EndPosition.localPosition = new Vector3(16f, 0f, 0f));
+            // The offline gold button stays hidden until there is offline gold to collect.
+            EngineHost.RegisterSetup(typeof(InGameUIContainer), c => ((InGameUIContainer)c).m_OfflineGoldButton.SetActive(false));
+            // The boss floor holds ten monsters 5 to 27.5 units in, the stage boss last.
+            EngineHost.RegisterSetup(typeof(BossMapManager), c => ((BossMapManager)c).m_BossMapFloor.m_EndPosition.localPosition = new Vector3(30f, 0f, 0f));
+
+            // The plain popups have their type set in the scene.
+            EngineHost.RegisterSetup(typeof(PopupCreator), c =>
+            {
+                var creator = (PopupCreator)c;
+                creator.m_TutorialBasePopup.PopupType = E_POPUP_TYPE.E_TUTORIAL_BASE;
+                creator.m_TutorialMercenaryPopup.PopupType = E_POPUP_TYPE.E_TUTORIAL_MERCENARY;
+                creator.m_TutorialHeroSkillPopup.PopupType = E_POPUP_TYPE.E_TUTORIAL_HERO_SKILL;
+                creator.m_TutorialHeroManagePopup.PopupType = E_POPUP_TYPE.E_TUTORIAL_HERO_MANAGE;
+                creator.m_TutorialTreasurePopup.PopupType = E_POPUP_TYPE.E_TUTORIAL_TREASURE;
+                creator.m_TutorialCombinePopup.PopupType = E_POPUP_TYPE.E_TUTORIAL_COMBINE;
+                creator.m_TutorialElfPopup.PopupType = E_POPUP_TYPE.E_TUTORIAL_ELF;
+                creator.m_PopupOfflineShop.PopupType = E_POPUP_TYPE.E_SHOP_OFFLINE;
+            });
 
             EngineHost.RegisterScene("Title", () =>
             {

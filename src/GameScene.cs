@@ -535,7 +535,6 @@ namespace com.alrivex.battlecat
         /// </summary>
         public void remove()
         {
-            GameDataManager.getInstance().remove();
             m_BossMapManager.remove();
             m_MapManager.remove();
             m_UnitManager.remove();
@@ -555,6 +554,9 @@ namespace com.alrivex.battlecat
             PopupManager.instance.remove();
             LocalizeManager.getInstance().onChangeLanguage = null;
             AdmobManager.Instance.removeEventLisntener();
+            // Last: the removes above unsubscribe from this instance, and a getInstance after it
+            // would build a new one from the save.
+            GameDataManager.getInstance().remove();
         }
 
         onGameMessageHandlerFunction[] m_pGameMessageHandler = null;
@@ -1070,7 +1072,6 @@ namespace com.alrivex.battlecat
 
             double pAdsGold = m_pGoodsAssist.getAdsGoldFromShop();
             GameEffectManager.instance.getUIGoldEffect(new Vector3(-246, -212), pAdsGold);
-            GameDataManager.getInstance().Gold += pAdsGold;
             LocalServer.getInstance().saveBaseData();
             FirebaseServer.Instance.SaveBaseData();
         }
@@ -1193,7 +1194,6 @@ namespace com.alrivex.battlecat
             {
                 // Five times the stage base gold.
                 double m_reward = m_pStageDataManager.getStageBaseGold() * 5f;
-                GameDataManager.getInstance().Gold += m_reward;
 
                 GameEffectManager.instance.getUIGoldEffect(m_InGameUIContainer.m_InGameAdsElfUnit.transform.localPosition, m_reward);
             }

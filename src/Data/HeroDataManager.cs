@@ -592,7 +592,7 @@ namespace com.alrivex.battlecat.data
 
             // Bulk prices are only built when this runs twice within half a second of game time; a
             // single call resets the counter, so the 10, 100 and max offers stay zero and
-            // listeners are not notified.
+            // listeners get the zero offers, which hides the bulk buttons.
             if (m_nOnceCount == 0 || GameDataManager.getInstance().CurrentTime - m_dOnceTimer < 0.5f)
             {
                 m_nOnceCount++;
@@ -608,6 +608,9 @@ namespace com.alrivex.battlecat.data
             // after a longer gap clears the counter back to 0.
             if (m_nOnceCount < 2)
             {
+                if (onOnceUpgradeData != null)
+                    onOnceUpgradeData(m_nNextOnceLevel10, m_dNextOncePrice10, m_nNextOnceLevel100, m_dNextOncePrice100, m_nNextOnceLevelMax, m_dNextOncePriceMax);
+
                 return;
             }
 

@@ -120,7 +120,6 @@ namespace com.alrivex.battlecat.popup
 
 			if(m_nRewardType == 0)
 			{
-				GameDataManager.getInstance().Gold += m_dRewardValue;
 				GameEffectManager.instance.getUIGoldEffect(new Vector3(0, 0), m_dRewardValue);
 			}
 			else if( m_nRewardType == 1)

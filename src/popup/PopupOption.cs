@@ -174,8 +174,7 @@ namespace com.alrivex.battlecat.popup
 			}
 			else
 			{
-				// This opens ranking even though the handler is for achievements.
-				Singleton<PlatformManager>.Instance.showRanking();
+				Singleton<PlatformManager>.Instance.showAchievement();
 			}
 		}
 
@@ -187,8 +186,7 @@ namespace com.alrivex.battlecat.popup
 			}
 			else
 			{
-				// This opens achievements even though the handler is for ranking.
-				Singleton<PlatformManager>.Instance.showAchievement();
+				Singleton<PlatformManager>.Instance.showRanking();
 			}
 		}
 

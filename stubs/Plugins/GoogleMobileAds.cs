@@ -2,7 +2,9 @@
 // InterstitialAd, RewardBasedVideoAd, AdRequest, AdSize, AdPosition, Reward,
 // AdFailedToLoadEventArgs). No ad is fetched or drawn: a load raises OnAdLoaded on a later frame;
 // Show raises, on a later frame, OnAdOpening, OnAdStarted, OnAdRewarded (rewarded video) and
-// OnAdClosed, in that order. Loads never fail.
+// OnAdClosed, in that order; the rewarded video pauses the app (OnApplicationPause true, then
+// false) after OnAdOpening and until after OnAdClosed, as its own activity does on Android.
+// Loads never fail.
 using System;
 using UnityEngine;
 
@@ -155,9 +157,12 @@ namespace GoogleMobileAds.Api
             StandInFrames.Later(() =>
             {
                 OnAdOpening?.Invoke(this, EventArgs.Empty);
+                // The video plays in its own activity, so the app is paused while it shows.
+                EngineHost.Pause(true);
                 OnAdStarted?.Invoke(this, EventArgs.Empty);
                 OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 });
                 OnAdClosed?.Invoke(this, EventArgs.Empty);
+                EngineHost.Pause(false);
             });
         }
     }

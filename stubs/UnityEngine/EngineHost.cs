@@ -40,6 +40,10 @@ namespace UnityEngine
 
         public static void RegisterSceneSingleton(Type type) => Engine.s_singletons.Add(type);
 
+        // A clip's animation event (stands in for the clip file): playing the state calls the function on the scripts of the
+        // animator's GameObject after that many seconds.
+        public static void RegisterAnimationEvent(string state, float time, string function) => Animator.s_events[state] = (time, function);
+
         public static void RegisterPrefab(string resourcePath, params Type[] components) => Resources.s_prefabs[resourcePath] = components;
 
         // A scene root: a GameObject carrying the components, wired (null serialized fields filled), then awoken.

@@ -231,7 +231,7 @@ namespace com.alrivex.battlecat.ui.menu
 		{
 			// The returned flag decides whether the check button is shown; the join state is
 			// refreshed and then saved.
-			bool bLevelOn = m_pMercenaryData.openMercenary();
+			bool bLevelOn = GameDataManager.getInstance().mercenaryDataManager.levelUpMercenary( m_pMercenaryData );
 			m_CheckButton.gameObject.SetActive( bLevelOn );
 			if( m_pMercenaryData.isJoin == true )
 			{
