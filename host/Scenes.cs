@@ -88,7 +88,9 @@ namespace BattleCat.Host
                 EngineHost.CreateRoot("Managers", typeof(GameEffectManager), typeof(PopupManager));
                 foreach (Popup popup in EngineHost.Objects<Popup>().ToArray()) popup.gameObject.SetActive(false);
                 EngineHost.CreateRoot("Game", typeof(GameScene));
-                EngineHost.CreateRoot("Top", typeof(UIGoldView), typeof(UICashView), typeof(UITopInfo), typeof(UITopMissionButton));
+                EngineHost.CreateRoot("Gold", typeof(UIGoldView));
+                EngineHost.CreateRoot("Cash", typeof(UICashView));
+                EngineHost.CreateRoot("Top", typeof(UITopInfo), typeof(UITopMissionButton));
             });
         }
 

@@ -133,7 +133,7 @@ namespace com.alrivex.battlecat.data
             {
                 setTapDamage();
             }
-            else if(nBuffType == 1)
+            else if(nBuffType == 3)
             {
                 setMove();
             }

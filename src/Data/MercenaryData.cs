@@ -165,16 +165,12 @@ namespace com.alrivex.battlecat.data
             }
                 
 
+            // The next skill opens only when the current level allows it; otherwise no gold is spent.
+            if (m_nOpenSkillIndex + 1 > DataDefine.getMercenaryIndexFromLevel(m_nLevel))
+                return;
+
             GameDataManager.getInstance().Gold -= skillPrice;
-
-            // The open index is raised first and then clamped to what the current level allows.
-            // Gold is already spent at this point, even if the clamp undoes the raise.
             m_nOpenSkillIndex++;
-
-            int nIndex = DataDefine.getMercenaryIndexFromLevel(m_nLevel);
-
-            if (m_nOpenSkillIndex > nIndex)
-                m_nOpenSkillIndex = nIndex;
             
             openSkill();
             onUpgradeState();

@@ -106,9 +106,8 @@ namespace com.alrivex.battlecat.popup
             }
             else
             {
-                // The built string is never assigned to m_TfHintCount, so a positive count leaves
-                // the label unchanged.
                 sb.Append("힌트보기 (").Append(nHintCount.ToString()).Append("/5)");
+                this.m_TfHintCount.text = sb.ToString();
             }
         }
 
