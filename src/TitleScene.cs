@@ -17,11 +17,11 @@ namespace com.alrivex.battlecat
 		/// <summary>
 		/// Guest and Google login buttons, shown only while the login type is NONE.
 		/// </summary>
-		public GameObject m_pLoginSelect;
+		public GameObject m_LoginSelect;
 
 		void Start()
 		{
-			m_pLoginSelect.SetActive(false);
+			m_LoginSelect.SetActive(false);
 			StartCoroutine(boot());
 		}
 
@@ -45,7 +45,7 @@ namespace com.alrivex.battlecat
 			if (LocalServer.getInstance().getLocalLoginInfo.LoginType == (int)DefineType.eLoginType.NONE)
 			{
 				SceneChanger.instance.disable();
-				m_pLoginSelect.SetActive(true);
+				m_LoginSelect.SetActive(true);
 			}
 			else
 			{
@@ -55,13 +55,13 @@ namespace com.alrivex.battlecat
 
 		public void onClickGuestLogin()
 		{
-			m_pLoginSelect.SetActive(false);
+			m_LoginSelect.SetActive(false);
 			Singleton<PlatformManager>.Instance.GuestLogin(onLoginComplete);
 		}
 
 		public void onClickGoogleLogin()
 		{
-			m_pLoginSelect.SetActive(false);
+			m_LoginSelect.SetActive(false);
 			Singleton<PlatformManager>.Instance.PlatformLogin(onLoginComplete);
 		}
 

@@ -159,7 +159,7 @@ namespace com.alrivex.battlecat.data
 	}
 
 	/// <summary>
-	/// Elf row position, as ElfDataManager's SnowElf/MercenaryAttackElf/TapAttackElf/LevelElf.
+	/// Index into the level elf's Value list: the level a resurrection restarts at.
 	/// </summary>
 	public enum E_ELF_INDEX {
 		E_ELF_RETROSPECT = 3,

@@ -70,11 +70,6 @@ namespace com.alrivex.battlecat.ai
 			return m_pInstance;
 		}
 
-		public override void enter(HeroUnit pUnit)
-		{
-			pUnit.setMoveState();
-		}
-
 		public override void execute(HeroUnit pUnit, float fElapsed)
 		{
 			pUnit.moveTargetBack(fElapsed);

@@ -87,7 +87,7 @@ namespace BattleCat.Tests
 
             Assert.True(ReachTitle());
             Boot.Do("wait 1");
-            Assert.True(EngineHost.Objects<TitleScene>().First().m_pLoginSelect.activeSelf);
+            Assert.True(EngineHost.Objects<TitleScene>().First().m_LoginSelect.activeSelf);
             Assert.Empty(LocalSaves());
         }
 

@@ -10,7 +10,7 @@ namespace BattleCat.Tests
     // The start: Title boots, a new player chooses the guest login and fights; a returning player starts from the save.
     public class StartTests
     {
-        static GameObject LoginChoice() => Boot.Get<GameObject>(EngineHost.Objects<TitleScene>().Single(), "m_pLoginSelect");
+        static GameObject LoginChoice() => Boot.Get<GameObject>(EngineHost.Objects<TitleScene>().Single(), "m_LoginSelect");
 
         [Fact]
         public void ANewPlayerAdvancesAndAReturningPlayerStartsWhereTheSaveLeftOff()

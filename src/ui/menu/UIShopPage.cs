@@ -43,12 +43,12 @@ namespace com.alrivex.battlecat.ui.menu
 		}
 
 		/// <summary>
-		/// Does nothing once today's free views are used up or while the view timer runs.
+		/// Does nothing once today's free views are used up.
 		/// </summary>
 		public void onClickFreeGold()
 		{
 			LocalPlayerBaseData pBaseData = LocalServer.getInstance().getLocalPlayerBaseData;
-			if (pBaseData.ShopFreeGoldCount <= 0 || pBaseData.AdsGoldViewTimer > GameDataManager.getInstance().CurrentTime)
+			if (pBaseData.ShopFreeGoldCount <= 0)
 			{
 				return;
 			}
@@ -61,7 +61,7 @@ namespace com.alrivex.battlecat.ui.menu
 		public void onClickFreeCash()
 		{
 			LocalPlayerBaseData pBaseData = LocalServer.getInstance().getLocalPlayerBaseData;
-			if (pBaseData.ShopFreeCashCount <= 0 || pBaseData.AdsCashViewTimer > GameDataManager.getInstance().CurrentTime)
+			if (pBaseData.ShopFreeCashCount <= 0)
 			{
 				return;
 			}
