@@ -1,9 +1,7 @@
-using System;
 using com.alrivex.battlecat;
 using com.alrivex.battlecat.data;
 using com.alrivex.battlecat.game;
 using com.alrivex.battlecat.popup;
-using com.alrivex.battlecat.server;
 using Xunit;
 
 namespace BattleCat.Tests
@@ -13,31 +11,18 @@ namespace BattleCat.Tests
         static StageDataManager Stage => GameDataManager.getInstance().stageDataManager;
         static Popup Current => PopupManager.instance.getCurrentPopup;
 
-        static void Until(string command, Func<bool> done, int max = 120)
-        {
-            for (int i = 0; i < max && !done(); i++) Boot.Do(command);
-            Assert.True(done(), "not reached with " + command);
-        }
-
         [Fact]
         public void Banner_TheSecondStageLoadOpensIt_TapsDoNothingUnderIt_CloseHidesItAndPlayGoesOn()
         {
-            Boot.Guest();
-            Stage.currentSubStage = 9;
-            Stage.currentMonstIndex = 9;
-            GameDataManager.getInstance().heroDataManager.Level = 100;
-            LocalServer.getInstance().SaveStageData();
-            LocalServer.getInstance().saveHeroData();
-            Boot.Title(Boot.Folder);
-            GameScene scene = Boot.Started();
+            GameScene scene = Boot.Returning(9, 9, 100);
             Assert.False(Current is PopupAdsBanner);                // not on the first load
 
-            Until("tap 360 800 5", () => Current is PopupStageClear, 60);
-            Until("wait 1", () => Current is PopupAdsBanner, 20);   // the countdown moves on, the next stage loads
+            Boot.Until("tap 360 800 5", () => Current is PopupStageClear, 60);
+            Boot.Until("wait 1", () => Current is PopupAdsBanner, 20);   // the countdown moves on, the next stage loads
             Assert.Equal(1, Stage.currentMainStage);
             Assert.NotNull(Boot.Get<object>(AdmobManager.Instance, "BannerAds"));
 
-            Until("wait 0.5", () => scene.m_UnitManager.heroUnit.isAttackAble() && scene.m_UnitManager.targetMonster != null, 20);
+            Boot.Until("wait 0.5", () => scene.m_UnitManager.heroUnit.isAttackAble() && scene.m_UnitManager.targetMonster != null, 20);
             MonsterUnit target = scene.m_UnitManager.targetMonster;
             double hp = target.Hp;
             Boot.Do("tap 360 800");

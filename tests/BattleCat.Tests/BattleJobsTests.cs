@@ -18,25 +18,6 @@ namespace BattleCat.Tests
         static StageDataManager Stage => GameDataManager.getInstance().stageDataManager;
         static Popup Current => PopupManager.instance.getCurrentPopup;
 
-        // A returning player saved at sub-stage / monster with the hero at the given level.
-        static GameScene Returning(int subStage, int monster, int level)
-        {
-            Boot.Guest();
-            Stage.currentSubStage = subStage;
-            Stage.currentMonstIndex = monster;
-            Data.heroDataManager.Level = level;
-            LocalServer.getInstance().SaveStageData();
-            LocalServer.getInstance().saveHeroData();
-            Boot.Title(Boot.Folder);
-            return Boot.Started();
-        }
-
-        static void Until(string command, Func<bool> done, int max = 120)
-        {
-            for (int i = 0; i < max && !done(); i++) Boot.Do(command);
-            Assert.True(done(), "not reached with " + command);
-        }
-
         static string Saved(string name) => File.ReadAllText(Path.Combine(Boot.Folder, name + ".json"));
 
         [Fact]
@@ -45,12 +26,12 @@ namespace BattleCat.Tests
             Boot.Guest();
             double gold = Data.Gold;
 
-            Until("tap 360 800 5", () => LocalServer.getInstance().getLocalGameRecord.AccumulateMonsterKill > 0);
+            Boot.Until("tap 360 800 5", () => LocalServer.getInstance().getLocalGameRecord.AccumulateMonsterKill > 0);
             Assert.Equal(gold, Data.Gold);                       // the gold is still flying
-            Until("wait 0.5", () => Data.Gold > gold, 10);       // and lands
+            Boot.Until("wait 0.5", () => Data.Gold > gold, 10);       // and lands
             Assert.True(Stage.currentMonstIndex >= 1);
 
-            Until("tap 360 800 10", () => Stage.currentSubStage == 1);
+            Boot.Until("tap 360 800 10", () => Stage.currentSubStage == 1);
             Assert.Contains("\"SubStage\":1", Saved("LocalStageData"));
             Assert.True(Data.Gold > gold + 5);
         }
@@ -59,7 +40,7 @@ namespace BattleCat.Tests
         public void TapAttack_InsideTheBandDamagesSometimesCritically_OutsideOrUnderAPopupNothing()
         {
             GameScene scene = Boot.Guest();
-            Until("wait 0.5", () => scene.m_UnitManager.heroUnit.isAttackAble() && scene.m_UnitManager.targetMonster != null, 20);
+            Boot.Until("wait 0.5", () => scene.m_UnitManager.heroUnit.isAttackAble() && scene.m_UnitManager.targetMonster != null, 20);
             MonsterUnit target = scene.m_UnitManager.targetMonster;
             double hp = target.Hp;
 
@@ -87,20 +68,20 @@ namespace BattleCat.Tests
         [Fact]
         public void BossFight_SubStage9EntersTheBossMap_TheTimerLoses_ChallengeAgain_KillOpensStageClear()
         {
-            GameScene scene = Returning(8, 9, 100);
+            GameScene scene = Boot.Returning(8, 9, 100);
 
-            Until("tap 360 800 5", () => Boot.Get<bool>(scene, "m_bBossMap"));
+            Boot.Until("tap 360 800 5", () => Boot.Get<bool>(scene, "m_bBossMap"));
             Assert.Equal(9, Stage.currentSubStage);
 
-            Until("tap 360 800 5", () => scene.m_UnitManager.targetMonster != null && scene.m_UnitManager.targetMonster.isStageBoss);
-            Until("wait 1", () => Stage.isWaitBossBattle, 40);
+            Boot.Until("tap 360 800 5", () => scene.m_UnitManager.targetMonster != null && scene.m_UnitManager.targetMonster.isStageBoss);
+            Boot.Until("wait 1", () => Stage.isWaitBossBattle, 40);
             Assert.False(scene.m_UnitManager.targetMonster.isStageBoss);
             Assert.True(EngineHost.Objects<UIBossButton>().Single().gameObject.activeSelf);
 
             Boot.Do("press UIBossButton.onClickChallengeBoss");
             Assert.False(Stage.isWaitBossBattle);
             Assert.True(scene.m_UnitManager.targetMonster.isStageBoss);
-            Until("tap 360 800 5", () => Current is PopupStageClear, 60);
+            Boot.Until("tap 360 800 5", () => Current is PopupStageClear, 60);
             Assert.Equal(1, Stage.currentMainStage);
             Assert.Contains("\"MainStage\":1", Saved("LocalStageData"));
         }
@@ -108,8 +89,8 @@ namespace BattleCat.Tests
         [Fact]
         public void StageClear_TheAdSpinsAndAddsPriceTimesRate()
         {
-            Returning(9, 9, 100);
-            Until("tap 360 800 5", () => Current is PopupStageClear, 60);
+            Boot.Returning(9, 9, 100);
+            Boot.Until("tap 360 800 5", () => Current is PopupStageClear, 60);
             Boot.Do("wait 3");                                   // the boss gold lands
             PopupStageClear clear = (PopupStageClear)Current;
             double gold = Data.Gold, price = Boot.Get<double>(clear, "m_dPrice");
@@ -124,8 +105,8 @@ namespace BattleCat.Tests
         [Fact]
         public void StageClear_TheCountdownMovesOnWithoutASpin()
         {
-            GameScene scene = Returning(9, 9, 100);
-            Until("tap 360 800 5", () => Current is PopupStageClear, 60);
+            GameScene scene = Boot.Returning(9, 9, 100);
+            Boot.Until("tap 360 800 5", () => Current is PopupStageClear, 60);
             Boot.Do("wait 3");
             double gold = Data.Gold;
 

@@ -4,6 +4,8 @@ using System.Linq;
 using System.Reflection;
 using BattleCat.Host;
 using com.alrivex.battlecat;
+using com.alrivex.battlecat.data;
+using com.alrivex.battlecat.server;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +52,27 @@ namespace BattleCat.Tests
                 EngineHost.Frame();
             }
             throw new TimeoutException("the game did not start");
+        }
+
+        // A returning player saved at sub-stage / monster with the hero at the given level.
+        public static GameScene Returning(int subStage, int monster, int level)
+        {
+            Guest();
+            StageDataManager stage = GameDataManager.getInstance().stageDataManager;
+            stage.currentSubStage = subStage;
+            stage.currentMonstIndex = monster;
+            GameDataManager.getInstance().heroDataManager.Level = level;
+            LocalServer.getInstance().SaveStageData();
+            LocalServer.getInstance().saveHeroData();
+            Title(Folder);
+            return Started();
+        }
+
+        // Repeats a command until done, at most max times.
+        public static void Until(string command, Func<bool> done, int max = 120)
+        {
+            for (int i = 0; i < max && !done(); i++) Do(command);
+            Assert.True(done(), "not reached with " + command);
         }
 
         public static void Do(string command) => Game.Command(command, TextWriter.Null);
