@@ -51,7 +51,10 @@ namespace BattleCat.Host
                         EngineHost.Run(0.1f);
                     }
                     break;
-                case "press": Press(words[1], words.Length > 2 ? words[2] : null); EngineHost.Frame(); break;
+                case "press":
+                    if (Press(words[1], words.Length > 2 ? words[2] : null)) EngineHost.Frame();
+                    else output.WriteLine("no active " + words[1]);
+                    break;
                 case "key": EngineHost.Key(Enum.Parse<KeyCode>(words[1], true)); EngineHost.Run(0.1f); break;
                 case "pause": EngineHost.Pause(true); EngineHost.Frame(); break;
                 case "resume": EngineHost.Pause(false); EngineHost.Frame(); break;
@@ -62,8 +65,8 @@ namespace BattleCat.Host
             return !EngineHost.HasQuit;
         }
 
-        // "Type.method" or "Type[i].method": the handler the scene's button calls, on the active instance.
-        public static void Press(string target, string argument)
+        // "Type.method" or "Type[i].method": the handler the scene's button calls, on the active instance; false with none.
+        public static bool Press(string target, string argument)
         {
             int dot = target.LastIndexOf('.');
             string typeName = target.Substring(0, dot), method = target.Substring(dot + 1);
@@ -75,13 +78,14 @@ namespace BattleCat.Host
             }
             Component component = EngineHost.Objects<Component>()
                 .Where(c => c.GetType().Name == typeName && c.gameObject.activeInHierarchy).ElementAtOrDefault(index);
-            if (component == null) throw new InvalidOperationException("no active " + target);
+            if (component == null) return false;
             MethodInfo info = component.GetType().GetMethod(method, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             ParameterInfo[] parameters = info.GetParameters();
             object[] args = parameters.Length == 0 ? null
                 : new[] { parameters[0].ParameterType.IsEnum ? Enum.Parse(parameters[0].ParameterType, argument)
                     : Convert.ChangeType(argument, parameters[0].ParameterType, CultureInfo.InvariantCulture) };
             EngineHost.Invoke(() => info.Invoke(component, args));
+            return true;
         }
 
         // The stand-in for the screen: the texts that are shown.

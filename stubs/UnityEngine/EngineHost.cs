@@ -64,14 +64,16 @@ namespace UnityEngine
             for (int i = 0; i < frames && !Engine.s_quitDone; i++) Frame();
         }
 
-        // A touch at a screen point: Began (and mouse button down) next frame, Ended (and mouse button up) the frame after.
+        // A touch at a screen point: Began (and mouse button down) next frame, held the frame after, Ended (and mouse button up)
+        // the third frame, within one 0.1 s tap, so a game that skips a frame after a tap still sees the finger lift.
         public static void Touch(float x, float y)
         {
             var pos = new Vector2(x, y);
-            Input.FrameInput down = Input.For(Engine.frameCount + 1), up = Input.For(Engine.frameCount + 2);
+            Input.FrameInput down = Input.For(Engine.frameCount + 1), up = Input.For(Engine.frameCount + 3);
             down.touches.Add(new Touch(0, TouchPhase.Began, pos));
             down.mouseDown = true;
             down.mousePosition = new Vector3(x, y, 0f);
+            Input.For(Engine.frameCount + 2).touches.Add(new Touch(0, TouchPhase.Stationary, pos));
             up.touches.Add(new Touch(0, TouchPhase.Ended, pos));
             up.mouseUp = true;
             up.mousePosition = new Vector3(x, y, 0f);

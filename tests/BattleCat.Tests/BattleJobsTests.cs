@@ -53,6 +53,8 @@ namespace BattleCat.Tests
 
             Boot.Do("tap 360 800");
             Assert.Equal(hp - Data.heroDataManager.Attack, target.Hp);
+            Boot.Do("tap 360 800");                              // each tap strikes once, none is lost
+            Assert.Equal(hp - 2 * Data.heroDataManager.Attack, target.Hp);
 
             bool critical = false;
             for (int i = 0; i < 3000 && !critical; i++)

@@ -75,7 +75,12 @@ namespace BattleCat.Tests
             Assert.True(done(), "not reached with " + command);
         }
 
-        public static void Do(string command) => Game.Command(command, TextWriter.Null);
+        public static void Do(string command)
+        {
+            var output = new StringWriter();
+            Game.Command(command, output);
+            Assert.DoesNotContain("no active", output.ToString());
+        }
 
         public static string Screen()
         {
