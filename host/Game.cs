@@ -24,7 +24,7 @@ namespace BattleCat.Host
             if (s_timeServer == null)
             {
                 s_timeServer = TimeServer.Start();
-                s_accountServer = AccountServer.Start();
+                s_accountServer = AccountServer.Start(0, "k7Qm2vX9pL4tR8wZ");    // MemoryServerManager.AES_KEY
             }
             EngineHost.Settings.PersistentDataPath = persistentDataPath;
             EngineHost.Settings.RandomSeed = randomSeed;

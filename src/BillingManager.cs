@@ -3,11 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine.Purchasing;
 using com.alrivex.battlecat.data;
+using com.alrivex.battlecat.server;
 
 /// <summary>
 /// In-app purchases of the shop rows priced in real money (Price_Type IAP): their Inapp product
-/// ids are registered with the store, and a purchase ends in ShopDataManager.InappComplete or
-/// InappFail.
+/// ids are registered with the store; a paid purchase is charged on the account server
+/// (MemoryServerManager.CoinCharge), and ends in ShopDataManager.InappComplete or InappFail.
 /// </summary>
 public class BillingManager : Singleton<BillingManager>
 {
@@ -61,23 +62,34 @@ public class BillingManager : Singleton<BillingManager>
     }
 
     /// <summary>
-    /// The store answers on a later frame, as a real store does.
+    /// The store answers on a later frame, as a real store does. A paid purchase grants
+    /// Function raised by Bonus percent as paid cash once the account server has charged it.
     /// </summary>
     IEnumerator buyProduct(ShopData pShopData)
     {
-        bool bPaid = StoreStandIn.Purchase(pShopData.Inapp);
+        StoreStandIn.Receipt pReceipt = StoreStandIn.Purchase(pShopData.Inapp);
 
         yield return null;
 
         m_bAppPrograss = false;
 
-        if (bPaid)
-        {
-            GameDataManager.getInstance().shopDataManager.InappComplete(pShopData);
-        }
-        else
+        if (pReceipt == null)
         {
             GameDataManager.getInstance().shopDataManager.InappFail();
+            yield break;
         }
+
+        yield return StartCoroutine(MemoryServerManager.Instance.CoinCharge(delegate(bool bSuccess)
+        {
+            if (bSuccess)
+            {
+                GameDataManager.getInstance().InappCash += (int)(pShopData.Function * (1.0f + ((float)pShopData.Bonus * 0.01f)));
+                GameDataManager.getInstance().shopDataManager.InappComplete(pShopData);
+            }
+            else
+            {
+                GameDataManager.getInstance().shopDataManager.InappFail();
+            }
+        }, pShopData.Inapp, string.Empty, pReceipt.PackageName, pReceipt.ProductId, pReceipt.Token));
     }
 }

@@ -434,6 +434,8 @@ namespace com.alrivex.battlecat
                 return;
             }
 
+            CheckHeartBeat();
+
             if (m_bNetworkLoad)
             {
                 return;
@@ -519,11 +521,11 @@ namespace com.alrivex.battlecat
             if (GameTimer.Instance.CurrentTime > MemoryServerManager.Instance.LastKeyUpdate + 300)
             {
                 m_bConnectServer = true;
-                MemoryServerManager.Instance.HeartBeat(delegate (bool bSuccess)
+                StartCoroutine(MemoryServerManager.Instance.HeartBeat(delegate (bool bSuccess)
                 {
                     m_bConnectServer = false;
 
-                });
+                }));
             }
         }
 

@@ -32,7 +32,7 @@ namespace com.alrivex.battlecat.server
         /// <summary>
         /// The same key is used both for join and for key updates; only the IV changes per request.
         /// </summary>
-        private string AES_KEY = "YOUR_AES_KEY";
+        private string AES_KEY = "k7Qm2vX9pL4tR8wZ";
         private string AES_IV = string.Empty;
 
         /// <summary>

@@ -1,6 +1,6 @@
 // Stands in for the Unity IAP store (namespace UnityEngine.Purchasing) that BillingManager uses:
 // products with prices, and purchases that answer unpaid (declined). Only a test's own call sets
-// Paid; nothing in the game can.
+// Paid; nothing in the game can. A paid purchase hands back its fields (package, product, token).
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -12,6 +12,14 @@ namespace UnityEngine.Purchasing
         public static bool Paid;
 
         static Dictionary<string, float> s_Products;
+
+        /// <summary>The purchase fields the store hands back with a paid purchase.</summary>
+        public class Receipt
+        {
+            public string PackageName = "com.alrivex.battlecat";
+            public string ProductId;
+            public string Token;
+        }
 
         /// <summary>product id -> price in dollars.</summary>
         public static void Initialize(IDictionary<string, float> products)
@@ -29,12 +37,12 @@ namespace UnityEngine.Purchasing
             return "$" + fPrice.ToString("0.00", CultureInfo.InvariantCulture);
         }
 
-        /// <summary>true only when Paid and the product is known.</summary>
-        public static bool Purchase(string productId)
+        /// <summary>The receipt only when Paid and the product is known; otherwise null.</summary>
+        public static Receipt Purchase(string productId)
         {
             bool bPaid = Paid && GetLocalizedPrice(productId) != null;
             Debug.Log("[Store stand-in] Purchase " + productId + ": " + (bPaid ? "paid" : "declined"));
-            return bPaid;
+            return bPaid ? new Receipt { ProductId = productId, Token = System.Guid.NewGuid().ToString("N") } : null;
         }
     }
 }

@@ -10,9 +10,10 @@
 // logs in); 100 unreadable request; 300 purchase not verified.
 //
 // join and key-update carry their fields AES-CBC encrypted ("data", with "iv" in clear). The
-// server reads them only when started with the same key the client holds; otherwise it answers
-// 100. (With the placeholder MemoryServerManager.AES_KEY the client's encryption throws before
-// any request is sent.) coin-charge always answers 300: no store verifies a purchase token here.
+// server reads them only when started with the same key the client holds (MemoryServerManager.AES_KEY,
+// this build's own); otherwise it answers 100. coin-charge answers 300 (not verified): no store
+// verifies a purchase token here; only a test's own call sets Verified, and then a charge that
+// carries a token is done.
 using System;
 using System.Collections.Generic;
 using System.Security.Cryptography;
@@ -41,6 +42,9 @@ namespace BattleCat.Servers
         readonly object m_Lock = new object();
         readonly Dictionary<string, User> m_Users = new Dictionary<string, User>();
         string m_szAesKey;
+
+        /// <summary>Set only by a test's own call; default false = every coin-charge is "not verified".</summary>
+        public bool Verified;
 
         static readonly JsonSerializerOptions s_Options = new JsonSerializerOptions { Encoder = JavaScriptEncoder.UnsafeRelaxedJsonEscaping };
 
@@ -78,7 +82,7 @@ namespace BattleCat.Servers
                     case "/user/v1/heart-beat": rev = CheckKey(req, out User pBeat) ?? UserDone(req, pBeat, false); break;
                     case "/user/v1/key-update": rev = KeyUpdate(req); break;
                     case "/purchase/v1/user-balance": rev = Balance(req); break;
-                    case "/purchase/v1/coin-charge": rev = CheckKey(req, out _) ?? Code(300); break;
+                    case "/purchase/v1/coin-charge": rev = CheckKey(req, out _) ?? Code(Verified && !string.IsNullOrEmpty(Text(req, "token")) ? 0 : 300); break;
                     case "/purchase/v1/spend-coin-n": rev = Spend(req); break;
                     default: return null;
                 }
@@ -127,12 +131,12 @@ namespace BattleCat.Servers
                 return null;
             try
             {
-                // Client: AES-CBC/PKCS7 (key and iv as UTF-8 bytes) of Base64(ASCII(json)), sent as Base64.
+                // Client: AES-CBC/PKCS7 (key and iv as UTF-8 bytes) of ASCII(json), sent as Base64.
                 using (Aes aes = Aes.Create())
                 {
                     aes.Key = Encoding.UTF8.GetBytes(m_szAesKey);
                     byte[] plain = aes.DecryptCbc(Convert.FromBase64String(Text(req, "data")), Encoding.UTF8.GetBytes(Text(req, "iv")), PaddingMode.PKCS7);
-                    return JsonNode.Parse(Encoding.ASCII.GetString(Convert.FromBase64String(Encoding.ASCII.GetString(plain))));
+                    return JsonNode.Parse(Encoding.ASCII.GetString(plain));
                 }
             }
             catch (Exception)

@@ -169,21 +169,34 @@ namespace BattleCat.Tests
         }
 
         [Fact]
-        public void SpendingCashReachesNoLedgerWhileThePlaceholderKeyStopsTheJoin()
+        public void AccountServer_GuestJoins_SupportOpensHelp_CashSpendIsLedgered_HeartBeatRenewsTheKey()
         {
+            var log = new System.Text.StringBuilder();
+            EngineHost.Log = s => log.AppendLine(s);
             Boot.Guest();
+            Boot.Until("wait 0.5", () => LocalServer.getInstance().getLocalPlayerBaseData.API_KEY != "", 20);
+            Assert.True(Game.AccountServer.HasUser(FirebaseServer.Instance.UserId));
+
+            Boot.Do("press UITopInfo.onClickOpenOptionPopup");
+            Boot.Do("press PopupOption.onClickSupport");
+            Boot.Do("wait 1");
+            Assert.Contains("OpenURL: https://help.example/", log.ToString());
+            Assert.False(SceneChanger.instance.m_NetworkLoading.activeSelf);
+            Boot.Do("key escape");
+
             PlayTutorial();
             Boot.Do("key escape");
-            int cash = GameDataManager.getInstance().Cash;
             Boot.Do("press UIMenuManager.onClickSkillTab");
             Boot.Do("key escape");
             Boot.Do("press UIElfSlot[0].onClickBuyElf");
             Boot.Do("press PopupBuyElfConfirm.onClickBuy");
             Boot.Do("wait 1");
+            Assert.Equal(50, Game.AccountServer.GetLedger(FirebaseServer.Instance.UserId).Single().FirstCoin);
 
-            Assert.True(GameDataManager.getInstance().Cash < cash);
-            Assert.False(Game.AccountServer.HasUser(FirebaseServer.Instance.UserId));
-            Assert.Empty(Game.AccountServer.GetLedger(FirebaseServer.Instance.UserId));
+            double keyTime = MemoryServerManager.Instance.LastKeyUpdate;
+            Boot.Do("wait 305");
+            Assert.True(MemoryServerManager.Instance.LastKeyUpdate >= keyTime + 300);
+            EngineHost.Log = System.Console.WriteLine;
         }
     }
 }

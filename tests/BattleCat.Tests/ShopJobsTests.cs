@@ -106,6 +106,36 @@ namespace BattleCat.Tests
             Assert.Contains("Purchase cash_100: declined", m_Log.ToString());
         }
 
+        // The store and the account server answer paid / verified only on the test's own calls.
+        [Fact]
+        public void InAppPurchasePaidAndChargedGrantsTheRowsCashWithItsBonus_NotChargedGrantsNothing()
+        {
+            OpenShop();
+            Boot.Until("wait 0.5", () => LocalServer.getInstance().getLocalPlayerBaseData.API_KEY != "", 20);
+            StoreStandIn.Paid = true;
+            try
+            {
+                Boot.Do("press UIShopSlot[5].onClickShopItem");
+                Boot.Do("wait 1");
+                Assert.Equal(100, G.Cash);                                  // the account server did not verify it
+                Assert.Contains("m_PopupShopCommon/m_szDesc: The purchase failed.", Boot.Screen());
+                Boot.Do("press PopupShopCommon.close");
+
+                BattleCat.Host.Game.AccountServer.Verified = true;
+                Boot.Do("press UIShopSlot[5].onClickShopItem");
+                Boot.Do("wait 1");
+                Assert.Equal(550, G.InappCash);                             // cash_500 with its 10 % bonus
+                Assert.Equal(650, G.Cash);
+                Assert.IsType<PopupShopComplete>(Current);
+                Assert.Contains("\"InappCash\":550", Saved("LocalPlayerBaseData"));
+            }
+            finally
+            {
+                StoreStandIn.Paid = false;
+                BattleCat.Host.Game.AccountServer.Verified = false;
+            }
+        }
+
         [Fact]
         public void FreeGoldAndCashAdsPayOnceEachUntilTodaysViewsAreUsed()
         {
