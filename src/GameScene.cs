@@ -1139,9 +1139,9 @@ namespace com.alrivex.battlecat
 
         void checkResumeGoogleId()
         {
-            // Only login type 2 accounts are checked on resume. If the account no longer matches,
+            // Only platform accounts are checked on resume. If the account no longer matches,
             // the player is logged out, local data is deleted and the game returns to the title.
-            if (LocalServer.getInstance().getLocalLoginInfo.LoginType != 2)
+            if (LocalServer.getInstance().getLocalLoginInfo.LoginType != (int)DefineType.eLoginType.PLATFORM)
             {
                 return;
             }

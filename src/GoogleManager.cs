@@ -42,6 +42,14 @@ public class GoogleManager : GameCenterManager
         });
     }
 
+    /// <summary>
+    /// Signs out of the platform, so its achievements and ranking need a new sign-in.
+    /// </summary>
+    public new void LogOut()
+    {
+        Social.SignOut();
+    }
+
     public void setGoogleId()
     {
         m_szGoogleId = Social.localUser.id;

@@ -351,7 +351,8 @@ namespace com.alrivex.battlecat.data
 
             m_pDailyMissionDataManager.resetData();
 
-            GameDataManager.getInstance().mercenaryDataManager.MercenaryCombineManager.HintCount = 5;
+            LocalServer.getInstance().getLocalCombineManager.nHintCount = 5;
+            LocalServer.getInstance().saveCombineData();
 
             LocalServer.getInstance().getLocalPlayerBaseData.ShopFreeGoldCount = 5;
             LocalServer.getInstance().getLocalPlayerBaseData.ShopFreeCashCount = 5;

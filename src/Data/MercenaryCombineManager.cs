@@ -307,7 +307,7 @@ namespace com.alrivex.battlecat.data
 					bool addPopup = true;
 					for (int m = 0; m < m_pActiveCombineList.Count; m++) {
 						// 현재 진형의 리스트에 새로열린 녀석이 들어있으면
-						if (m_pActiveCombineList[m] == pCombineDataList[n] || m_pActiveCombineList[m].isNew == false) {
+						if (m_pActiveCombineList[m] == pCombineDataList[n]) {
 							// 팝업을 띄우지 않는다
 							addPopup = false;
 						}

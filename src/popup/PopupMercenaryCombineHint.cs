@@ -116,6 +116,7 @@ namespace com.alrivex.battlecat.popup
             Debug.Log("asdfasdfsd");
             // Decrements without a lower bound, so the count can go below zero.
             LocalServer.getInstance().getLocalCombineManager.nHintCount--;
+            LocalServer.getInstance().saveCombineData();
 
             setHintCount();
             this.gameObject.SetActive(true);

@@ -96,11 +96,11 @@ namespace com.alrivex.battlecat.popup
 				return ;
 			}
 			
-			// The stun is lifted before the cash is deducted, using the same handler as a finished
-			// ad.
-			onAdsViewComplete (true);
-			
+			// The cash is deducted before the stun is lifted, so the save of the same handler as a
+			// finished ad records it.
 			GameDataManager.getInstance ().Cash -= m_nCash;
+			
+			onAdsViewComplete (true);
 			
 			Singleton<MemoryServerManager>.Instance.MemorySpeedCoin(m_nCash);
 		}

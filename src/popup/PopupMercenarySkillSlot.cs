@@ -106,7 +106,7 @@ namespace com.alrivex.battlecat.popup {
     }
 
     public void onClickLearnSkill(){
-      m_pMercenaryData.learnSkill(false) ;
+      GameDataManager.getInstance().mercenaryDataManager.openSkill(m_pMercenaryData) ;
       
       // Redraw with the same index so the slot reflects the new openSkillIndex after learning.
       setData(m_pMercenaryData, m_nSkillIndex) ;

@@ -210,9 +210,9 @@ namespace com.alrivex.battlecat.popup
 			}
 			else
 			{
-				// When signed out, login type 2 is stored and saved before the title scene loads,
-				// so the title screen reads the new type.
-				LocalServer.getInstance().getLocalLoginInfo.LoginType = 2;
+				// When signed out, the platform login type is stored and saved before the title scene
+				// loads, so the title screen reads the new type.
+				LocalServer.getInstance().getLocalLoginInfo.LoginType = (int)DefineType.eLoginType.PLATFORM;
 				LocalServer.getInstance().SaveLoginInfo();
 				MessageDispatcher.getInstance().dispatchMessage(null, null, E_MESSAGETYPE.E_SCENE_CHANGE_TITLE, 0f, null);
 			}

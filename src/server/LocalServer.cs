@@ -147,6 +147,7 @@ namespace com.alrivex.battlecat.server
 			{
 				m_pPlayerBaseData.Gold = GameData.INIT_GOLD;
 				m_pPlayerBaseData.FreeCash = GameData.INIT_CASH;
+				m_pPlayerBaseData.LoginTime = pGameData.CurrentTime;
 			}
 			pGameData.Gold = m_pPlayerBaseData.Gold;
 			pGameData.FreeCash = m_pPlayerBaseData.FreeCash;

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (headless): UnityEngine.Social with the SocialPlatforms interfaces, as a plain sign-in
 // stand-in for the platform's game service. Authenticate succeeds with a user id kept (made the first time) in social.json
 // under Application.persistentDataPath; achievement progress and scores of the signed-in user are recorded in that file
-// and logged. Sign-in holds for that persistentDataPath (the device) until the process ends.
+// and logged. Sign-in holds for that persistentDataPath (the device) until the process ends or SignOut.
 using System;
 using System.IO;
 using System.Text.Json.Nodes;
@@ -42,6 +42,12 @@ namespace UnityEngine.SocialPlatforms.Impl
             }
             Debug.Log("[Social stand-in] signed in: " + data["id"]);
             callback?.Invoke(true);
+        }
+
+        internal void SignOut()
+        {
+            m_szDevice = null;
+            Debug.Log("[Social stand-in] signed out");
         }
 
         internal void Record(string table, string key, JsonNode value, Action<bool> callback)
@@ -86,6 +92,12 @@ namespace UnityEngine
         static readonly SocialPlatforms.Impl.LocalUser s_User = new SocialPlatforms.Impl.LocalUser();
 
         public static SocialPlatforms.ILocalUser localUser => s_User;
+
+        // The platform plugin's sign-out.
+        public static void SignOut()
+        {
+            s_User.SignOut();
+        }
 
         public static void ReportProgress(string achievementID, double progress, Action<bool> callback)
         {

@@ -84,6 +84,7 @@ namespace BattleCat.Tests
             Boot.Do("press PopupOption.onClickPlatform");
             Assert.Equal(E_POPUP_TYPE.E_LOGOUT, Popup());
             Boot.Do("press PopupLogout.onClickLogout");
+            Assert.False(Social.localUser.authenticated);
 
             Assert.True(ReachTitle());
             Boot.Do("wait 1");
@@ -108,6 +109,24 @@ namespace BattleCat.Tests
 
             Assert.Equal("another-account", LocalServer.getInstance().getLocalPlayerBaseData.PlatformID);
             Assert.Equal(GameData.INIT_GOLD, GameDataManager.getInstance().Gold);
+
+            // The account changes while the game is in the background: on resume it says so.
+            File.WriteAllText(Path.Combine(Boot.Folder, "social.json"), "{\"id\":\"a-third-account\"}");
+            Boot.Do("pause");
+            Boot.Do("resume");
+            Assert.Equal(E_POPUP_TYPE.E_COMMON_ACTION, Popup());
+        }
+
+        [Fact]
+        public void AGuestPressingPlatformInOptionsComesBackSignedInWithThePlatform()
+        {
+            Boot.Guest();
+            Boot.Do("press UITopInfo.onClickOpenOptionPopup");
+            Boot.Do("press PopupOption.onClickPlatform");
+            Assert.True(ReachTitle());
+            Boot.Started();
+            Assert.Equal((int)DefineType.eLoginType.PLATFORM, LocalServer.getInstance().getLocalLoginInfo.LoginType);
+            Assert.Equal(Social.localUser.id, FirebaseServer.Instance.UserId);
         }
 
         [Fact]

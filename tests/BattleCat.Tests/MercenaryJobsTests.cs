@@ -6,6 +6,7 @@ using com.alrivex.battlecat.data;
 using com.alrivex.battlecat.game;
 using com.alrivex.battlecat.message;
 using com.alrivex.battlecat.popup;
+using com.alrivex.battlecat.server;
 using com.alrivex.battlecat.ui.menu;
 using RenleZa;
 using UnityEngine;
@@ -135,6 +136,7 @@ namespace BattleCat.Tests
             Press(Slot(0) + ".onClickSkillPopup");
             Assert.Equal(Merc(0).skillPrice, Spent("PopupMercenarySkillSlot[0].onClickLearnSkill"));
             Assert.Equal(0, Merc(0).openSkillIndex);
+            Assert.Equal(0, JsonUtility.FromJson<LocalMercenary>(File.ReadAllText(Path.Combine(Boot.Folder, "LocalMercenary.json"))).LocalMercenaryData[0].LearnSkill);
             Press("PopupMercenarySkillManager.close");
 
             // Both mercenaries at a level step: one press learns both skills.
@@ -189,18 +191,22 @@ namespace BattleCat.Tests
             G.heroDataManager.Level = 100;
             double dTap = G.heroDataManager.Attack, dHeroLevelAttack = Boot.Get<double>(G.heroDataManager, "m_dLevelAttack");
             float fMove = G.heroDataManager.MoveSpeed;
-            Hire(0, 7);
+            Hire(0, 3);
 
-            // Cells 0-6 hold mercenaries 0-6: the top row (tap), the middle row (mercenary DPS) and the left column (move speed).
+            // Cells 0-2 hold mercenaries 0-2: the top row (tap).
             Assert.IsType<PopupMercenaryCombineSuccess>(Current);
             Assert.Contains("m_TfAbilityValue: Tap damage +10%", Boot.Screen());
             Assert.Equal(dTap + dHeroLevelAttack * 0.1, G.heroDataManager.Attack, 1.0);
-            Assert.Equal(fMove * 1.1f, G.heroDataManager.MoveSpeed, 0.001f);
-            Assert.Equal(System.Math.Round(Boot.Get<double>(Merc(6), "m_dLevelAttack") * 1.1), Merc(6).Attack, 1.0);
             int nCash = G.Cash;
             Press("PopupMercenaryCombineSuccess.close");
             Assert.Equal(nCash + 1, G.Cash);
-            for (int i = 0; i < 5 && Current is PopupMercenaryCombineSuccess; i++) Press("PopupMercenaryCombineSuccess.close");
+
+            // Cells 3-6, with the top row active: the middle row (mercenary DPS) and the left column (move speed), each a popup and a cash.
+            Hire(3, 7);
+            Assert.Equal(fMove * 1.1f, G.heroDataManager.MoveSpeed, 0.001f);
+            Assert.Equal(System.Math.Round(Boot.Get<double>(Merc(6), "m_dLevelAttack") * 1.1), Merc(6).Attack, 1.0);
+            for (int i = 0; i < 2; i++) Press("PopupMercenaryCombineSuccess.close");
+            Assert.Equal(nCash + 3, G.Cash);
 
             Press("UIMercenaryPage.onClickOpenMercenaryLibraryPopup");
             Assert.IsType<PopupMercenaryCombineLabrary>(Current);
@@ -211,6 +217,7 @@ namespace BattleCat.Tests
             Press("UIMercenaryPage.onClickOpenMercenaryManagementPopup");
             Press("PopupMercenaryManage.onClickUseHint");
             Assert.Equal(4, com.alrivex.battlecat.server.LocalServer.getInstance().getLocalCombineManager.nHintCount);
+            Assert.Contains("\"nHintCount\":4", File.ReadAllText(Path.Combine(Boot.Folder, "LocalCombineManager.json")));
             Press("PopupMercenaryCombineHint.onClickVertical03");
             Assert.Equal("2스트라이 1아웃", EngineHost.Objects<PopupMercenaryCombineHint>().First().m_TfHintResult.text);
             Assert.Equal("힌트보기 (4/5)", EngineHost.Objects<PopupMercenaryCombineHint>().First().m_TfHintCount.text);
@@ -239,6 +246,7 @@ namespace BattleCat.Tests
             Press("PopupMercenaryRemoveStern.onCashRemove");
             Assert.False(Merc(0).isStern);
             Assert.Equal(99, G.Cash);
+            Assert.Contains("\"FreeCash\":99", File.ReadAllText(Path.Combine(Boot.Folder, "LocalPlayerBaseData.json")));
             Assert.Contains("Mercenary 1 has recovered.", Boot.Screen());
             Press("PopupShopCommon.close");
 

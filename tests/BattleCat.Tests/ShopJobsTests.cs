@@ -144,7 +144,9 @@ namespace BattleCat.Tests
             double gold = G.Gold, reward = G.stageDataManager.getStageBaseGold() * GameData.AD_SHOP_GOLD;
 
             Boot.Do("press UIShopPage.onClickFreeGold");
+            Boot.Do("press UIShopPage.onClickFreeGold");            // no second video is loaded yet: nothing
             Boot.Do("wait 3");
+            Assert.False(SceneChanger.instance.m_NetworkLoading.activeSelf);
             Boot.Do("press UIShopPage.onClickFreeCash");
             Boot.Do("wait 3");
 
@@ -173,6 +175,13 @@ namespace BattleCat.Tests
             Assert.Equal(10, missions.getMissionData(E_DAILY_MISSION.E_HERO_LEVEL_UP).Value);
             Assert.Equal(1, missions.getMissionData(E_DAILY_MISSION.E_TAP_COUNT).Value);
 
+            // A second start the same day is no new day: the missions stand.
+            Boot.Title(Boot.Folder);
+            Boot.Started();
+            Boot.Do("wait 1");
+            missions = G.dailyMissionDataManager;
+            Assert.Equal(10, missions.getMissionData(E_DAILY_MISSION.E_HERO_LEVEL_UP).Value);
+
             Boot.Do("press UITopInfo.onClickOpenMissionPopup");
             Boot.Do("press PopupDailyMissionSlot[0].onClickReward");
             Boot.Do("press PopupDailyMissionSlot[1].onClickReward");
@@ -197,11 +206,15 @@ namespace BattleCat.Tests
                 save.saveTodayAttend();
                 save.getLocalPlayerBaseData.LoginTime = yesterday;
                 save.saveBaseData();
+                save.getLocalCombineManager.nHintCount = 2;
+                save.saveCombineData();
             });
 
             Boot.Title(Boot.Folder);
             Boot.Started();
             Boot.Do("wait 1");
+            Assert.Equal(5, LocalServer.getInstance().getLocalCombineManager.nHintCount);
+            Assert.Contains("\"nHintCount\":5", Saved("LocalCombineManager"));
             Assert.IsType<PopupTodayAttend>(Current);
             Assert.Equal(1, G.todayAttendData.RewardDay);
 

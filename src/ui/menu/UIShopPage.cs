@@ -8,8 +8,8 @@ namespace com.alrivex.battlecat.ui.menu
 {
 	/// <summary>
 	/// The shop tab: the shop list, and the free gold and free cash buttons, each of which plays a
-	/// rewarded video through GameScene. The free views are counted in the player's base data
-	/// (ShopFreeGoldCount / ShopFreeCashCount, back to 5 each new day).
+	/// rewarded video through GameScene once one is loaded. The free views are counted in the
+	/// player's base data (ShopFreeGoldCount / ShopFreeCashCount, back to 5 each new day).
 	/// </summary>
 	public class UIShopPage : UIMenuPage
 	{
@@ -48,7 +48,7 @@ namespace com.alrivex.battlecat.ui.menu
 		public void onClickFreeGold()
 		{
 			LocalPlayerBaseData pBaseData = LocalServer.getInstance().getLocalPlayerBaseData;
-			if (pBaseData.ShopFreeGoldCount <= 0)
+			if (pBaseData.ShopFreeGoldCount <= 0 || !AdmobManager.Instance.isRewardVideoLoadComplete)
 			{
 				return;
 			}
@@ -61,7 +61,7 @@ namespace com.alrivex.battlecat.ui.menu
 		public void onClickFreeCash()
 		{
 			LocalPlayerBaseData pBaseData = LocalServer.getInstance().getLocalPlayerBaseData;
-			if (pBaseData.ShopFreeCashCount <= 0)
+			if (pBaseData.ShopFreeCashCount <= 0 || !AdmobManager.Instance.isRewardVideoLoadComplete)
 			{
 				return;
 			}
