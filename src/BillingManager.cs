@@ -62,8 +62,8 @@ public class BillingManager : Singleton<BillingManager>
     }
 
     /// <summary>
-    /// The store answers on a later frame, as a real store does. A paid purchase grants
-    /// Function raised by Bonus percent as paid cash once the account server has charged it.
+    /// The store answers on a later frame, as a real store does. A paid purchase completes once
+    /// the account server has charged it.
     /// </summary>
     IEnumerator buyProduct(ShopData pShopData)
     {
@@ -83,7 +83,6 @@ public class BillingManager : Singleton<BillingManager>
         {
             if (bSuccess)
             {
-                GameDataManager.getInstance().InappCash += (int)(pShopData.Function * (1.0f + ((float)pShopData.Bonus * 0.01f)));
                 GameDataManager.getInstance().shopDataManager.InappComplete(pShopData);
             }
             else

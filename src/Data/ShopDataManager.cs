@@ -168,7 +168,7 @@ namespace com.alrivex.battlecat.data
 
         /// <summary>
         /// The granted cash is Function raised by Bonus percent. For example, Function 1000 with
-        /// Bonus 20 gives 1200. Here that value only drives the cash effect.
+        /// Bonus 20 gives 1200. It is added to the paid cash and drives the cash effect.
         /// </summary>
         public void InappComplete(ShopData pData)
         {
@@ -176,6 +176,7 @@ namespace com.alrivex.battlecat.data
 
             float fIncrease = 1.0f + ((float)pData.Bonus * 0.01f);
             int nCash = (int)(pData.Function * fIncrease);
+            GameDataManager.getInstance().InappCash += nCash;
 
             PopupShopComplete pPopup = PopupManager.instance.forcePopup(E_POPUP_TYPE.E_SHOP_COMPLETE) as PopupShopComplete;
             pPopup.setData(pData);
