@@ -231,7 +231,7 @@ public class AdmobManager : Singleton<AdmobManager>
  
     /// <summary>
     /// If a video is ready it is shown and the stall timer starts; otherwise a load for this
-    /// placement is requested and nothing is shown, while the start message has already been sent.
+    /// placement is requested, nothing is shown and a failed end is reported.
     /// </summary>
     public void ShowRewardBasedVideo(ADS_CALL_STATE State, onAdsViewComplete Callback = null)
     {
@@ -249,6 +249,11 @@ public class AdmobManager : Singleton<AdmobManager>
             CheckStart=true;
         }else {
             RequestRewardBasedVideo(State);            
+            MessageDispatcher.getInstance().dispatchMessage(null,
+                null, E_MESSAGETYPE.E_REWARD_ADS_END_FAIL, 0.0F, null);
+            if (RewardCallback!=null)
+                RewardCallback(false);
+            RewardCallback=null;
         }
     }
 

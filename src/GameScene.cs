@@ -656,6 +656,7 @@ namespace com.alrivex.battlecat
         private void RewardAdsEndFail(Telegram msg)
         {
             m_bNetworkLoad = false;
+            SceneChanger.instance.endNetworkLoading();
         }
 
         /// <summary>
