@@ -265,8 +265,8 @@ public class Aes_PlugIn  : Singleton<Aes_PlugIn>{
             return;
         string path = GetOptionFilePath(FileName);
 
-        // CreateNew throws IOException if the file already exists, so saving never overwrites.
-        FileStream fs = new FileStream(path, FileMode.CreateNew, FileAccess.Write);
+        // Create overwrites the file if it already exists.
+        FileStream fs = new FileStream(path, FileMode.Create, FileAccess.Write);
         StreamWriter sw = new StreamWriter(fs);
         sw.Write(Data);
         sw.Close();
