@@ -90,7 +90,7 @@ public class AssetHelper
         }
         else if (Application.platform == RuntimePlatform.WindowsWebPlayer)
         {
-            return "file://" + Path.GetFullPath(".") + "AssetBundleData/" + GetRuntimePlatformPathName();
+            return "file://" + Path.GetFullPath(".") + "/AssetBundleData/" + GetRuntimePlatformPathName() + "/";
         }
         else
         {
@@ -102,11 +102,11 @@ public class AssetHelper
     {
         if (Application.platform == RuntimePlatform.IPhonePlayer)
         {
-            return "file://" + GetDocumentsPath() + "assetbundles/" + GetRuntimePlatformPathName();
+            return "file://" + GetDocumentsPath() + "/assetbundles/" + GetRuntimePlatformPathName();
         }
         else if (Application.platform == RuntimePlatform.Android)
         {
-            return "file://" + GetDocumentsPath() + "assetbundles/" + GetRuntimePlatformPathName();
+            return "file://" + GetDocumentsPath() + "/assetbundles/" + GetRuntimePlatformPathName();
         }
 
         return "file://" + Application.dataPath + "/DownLoads/" + GetRuntimePlatformPathName();
