@@ -46,6 +46,12 @@ public class BundleManager : Singleton<BundleManager>
         }
 
         yield return Instance.StartCoroutine(WaitForAsyncLoadFinish(new DataAssetBundle[] { Instance.VersionAssetBundle }, true));
+        if (!AllLoaded(new IAsyncLoader[] { Instance.VersionAssetBundle }))
+        {
+            if (Result != null)
+                Result(false);
+            yield break;
+        }
 
         List<IAsyncLoader> asyncLoaders = new List<IAsyncLoader>();
 
@@ -53,6 +59,12 @@ public class BundleManager : Singleton<BundleManager>
         asyncLoaders.Add(DataTableManager.getInstance());
 
         yield return Instance.StartCoroutine(WaitForAsyncLoadFinish(asyncLoaders, true));
+        if (!AllLoaded(asyncLoaders))
+        {
+            if (Result != null)
+                Result(false);
+            yield break;
+        }
 
         if (Result != null)
             Result(true);
@@ -87,6 +99,12 @@ public class BundleManager : Singleton<BundleManager>
         }
 
         yield return Instance.StartCoroutine(WaitForAsyncLoadFinish(new DataAssetBundle[] { Instance.DataAssetBundle }, false));
+        if (!AllLoaded(new IAsyncLoader[] { Instance.DataAssetBundle }))
+        {
+            if (Result != null)
+                Result(false);
+            yield break;
+        }
 
         Singleton<DebugUtil>.Instance.Debug("[ BUNDLE _DATA _LOAD _START ]");
 
@@ -106,6 +124,12 @@ public class BundleManager : Singleton<BundleManager>
         asyncLoaders.Add(DataTableManager.getInstance());
 
         yield return Instance.StartCoroutine(WaitForAsyncLoadFinish(asyncLoaders, false));
+        if (!AllLoaded(asyncLoaders))
+        {
+            if (Result != null)
+                Result(false);
+            yield break;
+        }
 
         if (Result != null)
             Result(true);
@@ -113,10 +137,20 @@ public class BundleManager : Singleton<BundleManager>
         Singleton<DebugUtil>.Instance.Debug("[ BUNDLE DATA LOAD SUCC ]");
     }
 
+    private static bool AllLoaded(IEnumerable<IAsyncLoader> loaders)
+    {
+        foreach (IAsyncLoader loader in loaders)
+        {
+            if (!loader.IsLoaded)
+                return false;
+        }
+        return true;
+    }
+
     /// <summary>
     /// Polls IsLoaded every frame for up to 10 s of Time.time. Time.time is scaled time, so with
-    /// Time.timeScale at 0 the limit never passes. On timeout the whole load starts again with its
-    /// own 10 s limit, and the restart's Result is discarded.
+    /// Time.timeScale at 0 the limit never passes. On timeout the wait ends and the loaders that
+    /// are not done are logged; the caller then reports false.
     /// </summary>
     public static IEnumerator WaitForAsyncLoadFinish(IEnumerable<IAsyncLoader> AsyncAssetManagers, bool Version = false)
     {
@@ -131,26 +165,10 @@ public class BundleManager : Singleton<BundleManager>
         {
             if (Time.time > endTime)
             {
-                if (Version)
-                {
-                    yield return Instance.StartCoroutine(LoadVersionData((bool Result) => { }));
-                }
-                else
-                {
-                    yield return Instance.StartCoroutine(LoadBundleData((bool Result) => { }));
-                }
                 break;
             }
 
-            allLoaded = true;
-            foreach (IAsyncLoader loader in AsyncAssetManagers)
-            {
-                if (!loader.IsLoaded)
-                {
-                    allLoaded = false;
-                    break;
-                }
-            }
+            allLoaded = AllLoaded(AsyncAssetManagers);
 
             if (allLoaded)
                 break;
