@@ -54,7 +54,7 @@ public class ChartBoost_NativeAds : Native_ADS
         CallText = CallText == null ? CallbackText : CallText;
 
         SubText = SubText == null ? CommentText : SubText;
-        CallText = CallText == null ? TitleText : CallbackText;
+        CallText = CallText == null ? CallbackText : CallText;
         IconImg = IconImg == null ? FIconImg : IconImg;
 
         // Likewise a LOCATION_ID set in the inspector takes priority over the Location argument.
