@@ -84,7 +84,13 @@ namespace com.alrivex.battlecat.data
             {
                 // The server reply is read as milliseconds, so it is divided by 1000 before the
                 // offset is added.
-                m_dStartTime = Convert.ToDouble(w.text) / 1000 + (INIT_TIME * 3600);
+                double dServerMs;
+                if (!double.TryParse(w.text, out dServerMs))
+                {
+                    setLocalStartTime(pCompleteReturn);
+                    yield break;
+                }
+                m_dStartTime = dServerMs / 1000 + (INIT_TIME * 3600);
                 m_bServerTime = true;
                 m_fPreRealTime = Time.realtimeSinceStartup;
                 m_fRealTimeFlow = 0;
