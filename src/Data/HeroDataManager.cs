@@ -492,11 +492,11 @@ namespace com.alrivex.battlecat.data
 
         /// <summary>
         /// The price is the cached sum from the last calculation, so a zero price, meaning no
-        /// offer, still lets this add 10 levels for free.
+        /// offer, makes this do nothing.
         /// </summary>
         public void onceLevelUp10()
         {
-            if (GameDataManager.getInstance().Gold < m_dNextOncePrice10)
+            if (m_dNextOncePrice10 <= 0 || GameDataManager.getInstance().Gold < m_dNextOncePrice10)
             {
                 return;
             }
@@ -524,7 +524,7 @@ namespace com.alrivex.battlecat.data
 
         public void onceLevelUp100()
         {
-            if (GameDataManager.getInstance().Gold < m_dNextOncePrice100)
+            if (m_dNextOncePrice100 <= 0 || GameDataManager.getInstance().Gold < m_dNextOncePrice100)
             {
                 return;
             }

@@ -443,7 +443,7 @@ namespace com.alrivex.battlecat.data
         // 한번에 10 올리기
         public void onceLevelUp10()
         {
-            if (GameDataManager.getInstance().Gold < m_dNextOncePrice10)
+            if (m_dNextOncePrice10 <= 0 || GameDataManager.getInstance().Gold < m_dNextOncePrice10)
                 return;
 
             // The bulk offer price and level count come from the last calculOnceLevelUpPrice call,
@@ -467,7 +467,7 @@ namespace com.alrivex.battlecat.data
         // 한번에 100 올리기
         public void onceLevelUp100()
         {
-            if (GameDataManager.getInstance().Gold < m_dNextOncePrice100)
+            if (m_dNextOncePrice100 <= 0 || GameDataManager.getInstance().Gold < m_dNextOncePrice100)
                 return;
 
             SoundManager.instance.PlayEffect(E_SOUND_EFFECT.E_EFFECT_06);
