@@ -166,7 +166,7 @@ namespace com.alrivex.battlecat.data
                 
 
             // The next skill opens only when the current level allows it; otherwise no gold is spent.
-            if (m_nOpenSkillIndex + 1 > DataDefine.getMercenaryIndexFromLevel(m_nLevel))
+            if (m_nOpenSkillIndex + 1 > DataDefine.getMercenaryIndexFromLevel(m_bEvolve ? m_nLevel - DataDefine.EVOLVE_LEVEL : m_nLevel))
                 return;
 
             GameDataManager.getInstance().Gold -= skillPrice;
@@ -888,7 +888,12 @@ namespace com.alrivex.battlecat.data
                 if (m_nOpenSkillIndex == (int)DataDefine.MAX_SKILL_TYPE - 1)
                     return 0;
 
-                return m_pTable.Level_Ability_Price[m_nOpenSkillIndex + 1];
+                double dPrice = m_pTable.Level_Ability_Price[m_nOpenSkillIndex + 1];
+
+                if (m_bEvolve)
+                    dPrice *= 1000;
+
+                return dPrice;
             }
         }
 
