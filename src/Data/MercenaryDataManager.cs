@@ -345,6 +345,7 @@ namespace com.alrivex.battlecat.data
 				m_pJoinMercenaryList[i].join(true);
 			}
 
+			onSetWaitMercenaryAttack();
 			saveMercenaryData();
 			return true;
 		}
@@ -406,6 +407,7 @@ namespace com.alrivex.battlecat.data
 			}
 
 			setJoinData(pMercenaryData, nJoinIndex);
+			onSetWaitMercenaryAttack();
 		}
 
 		public void setJoinData(MercenaryData pMercenaryData, int nJoinIndex)
@@ -809,6 +811,12 @@ namespace com.alrivex.battlecat.data
 			onUpdateMercenaryManager = null;
 			onUpdateMercenarySkill = null;
 			onBuyMercenaryData = null;
+
+			GameDataManager.getInstance().elfDataManager.MercenaryAttackElf.onStartElfAbility -= onUpdateElfData;
+			GameDataManager.getInstance().elfDataManager.MercenaryAttackElf.onEndElfAbility -= onUpdateElfData;
+			GameDataManager.getInstance().treasureDataManager.onUpdateMercenaryAssistTreasure -= onUpdateMercenaryAssistTreasure;
+			GameDataManager.getInstance().onUpdateGold -= onUpdateGold;
+			MercenaryCombineManager.onUpdateMercenary -= onUpdateMercenaryCombine;
 			
 			if(m_pMercenaryList != null)
 			{

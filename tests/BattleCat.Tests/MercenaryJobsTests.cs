@@ -176,12 +176,19 @@ namespace BattleCat.Tests
             Assert.False(InBattle(0));
             Assert.True(InBattle(1));
 
+            // The idle attack counts the owned mercenaries out of the team, after each change of it.
             Press("PopupMercenaryManage.onClickChangeInventory 1");
             Assert.All(Deck(), i => Assert.Equal(-1, i));
             Assert.False(InBattle(1));
+            Assert.Equal(Merc(0).Attack + Merc(1).Attack + Merc(2).Attack, Manager.WaitMercenaryAttack);
             Press("PopupMercenaryManage.onClickChangeInventory 0");
             Assert.Equal(new[] { -1, 1, 2, -1, -1, -1, -1, -1, -1 }, Deck());
             Assert.True(InBattle(1));
+            Assert.Equal(Merc(0).Attack, Manager.WaitMercenaryAttack);
+            Press("PopupMercenaryDeckSlot[1].onClickMercenarySlot");
+            Press("PopupMercenarySlot[0].onClickSlot");
+            Assert.Equal(new[] { -1, 0, 2, -1, -1, -1, -1, -1, -1 }, Deck());
+            Assert.Equal(Merc(1).Attack, Manager.WaitMercenaryAttack);
         }
 
         [Fact]
