@@ -40,10 +40,9 @@ namespace com.alrivex.battlecat.data
         public float Value { get { if (m_nLevel == 0) return 0; return m_pTable.Value01 + m_pTable.Value02 * (m_nLevel - 1); } }
         public float IncreaseValue { get { return m_pTable.Value02; } }
         /// <summary>
-        /// This assumes the next level is at least 1, so from level 0 it gives Value02 rather than
-        /// Value01.
+        /// This gives the value at the next level, so from level 0 it gives Value01.
         /// </summary>
-        public float NextValue { get { return Value + m_pTable.Value02; } }
+        public float NextValue { get { if (m_nLevel == 0) return m_pTable.Value01; return Value + m_pTable.Value02; } }
 
         public string Desc { get { return m_pTable.Desc; } }
         public bool isMaxLevel { get { return m_nLevel >= m_pTable.Level_Lock; } }
