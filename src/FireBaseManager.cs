@@ -153,7 +153,11 @@ public class FireBaseManager : Singleton<FireBaseManager>
     {
         if (string.IsNullOrEmpty (UserID)) 
         {
-            yield return null;
+            if(ReturnData != null)
+            {
+                ReturnData.Invoke(null);
+            }
+            yield break;
         }
 
         // The whole subtree under UserID is returned as raw JSON, and the callback gets null on a
@@ -181,7 +185,11 @@ public class FireBaseManager : Singleton<FireBaseManager>
     {
         if (string.IsNullOrEmpty (TargetDB)) 
         {
-            yield return null;
+            if(ReturnData != null)
+            {
+                ReturnData.Invoke(null);
+            }
+            yield break;
         }
 
         // Only UserID/TargetDB is read, and the callback gets null on a fault.
