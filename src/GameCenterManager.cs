@@ -27,7 +27,7 @@ public class GameCenterManager : Singleton<GameCenterManager> {
             }
             else
             {
-                id = Social.localUser.id;
+                id = null;
             }
 
             if (Callback != null)
