@@ -19,6 +19,8 @@ namespace com.alrivex.battlecat.game
 		
 		private HeroUnit m_pLeaderUnit;
 
+		private List<ElfData> m_pElfDataList;
+
 		public ElfUnitManager()
 		{
 		}
@@ -32,6 +34,9 @@ namespace com.alrivex.battlecat.game
 		{
 			m_pParent = pParent;
 			m_pLeaderUnit = pLeaderUnit;
+
+			unsubscribeElfData();
+			m_pElfDataList = pElfDataList;
 
 			m_pElfUnit = new List<ElfUnit>();
 
@@ -106,6 +111,8 @@ namespace com.alrivex.battlecat.game
 
 		public void remove()
 		{
+			unsubscribeElfData();
+
 			if( m_pElfUnit != null )
 			{
 				for( int i=0; i<m_pElfUnit.Count; i++ )
@@ -120,6 +127,17 @@ namespace com.alrivex.battlecat.game
 			m_pParent = null;
 
 			m_pLeaderUnit = null;
+		}
+
+		private void unsubscribeElfData()
+		{
+			if( m_pElfDataList == null ) { return; }
+
+			for( int i=0; i<m_pElfDataList.Count; i++ )
+			{
+				m_pElfDataList[i].onBuyElfData -= onBuyElfData;
+			}
+			m_pElfDataList = null;
 		}
 	}
 }
