@@ -176,6 +176,10 @@ namespace com.alrivex.battlecat.game
                 m_pHeroUnitList = null;
             }
 
+            if (m_pHeroDataManager != null)
+            {
+                m_pHeroDataManager.onChangeHeroUnit -= changeHeroUnit;
+            }
             m_pHeroDataManager = null;
 
             if(m_pGhostUnit != null)
