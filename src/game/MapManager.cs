@@ -241,11 +241,14 @@ namespace com.alrivex.battlecat.game
 					}
 				}
 
-				// Shared floors can be hidden here even when a later visible stage uses the same
-				// instance; that stage stays hidden until its MapFloor is cleared and reassigned.
+				// A shared floor still held by another stage stays shown and returns to that stage.
 				if (mapData.MapFloor != null)
 				{
-					mapData.MapFloor.gameObject.SetActive(false);
+					MapData pHolder = findOtherHolder(mapData);
+					if (pHolder == null)
+						mapData.MapFloor.gameObject.SetActive(false);
+					else
+						pHolder.MapFloor.transform.position = pHolder.CurrentPosition;
 				}
 
 				mapData.MapFloor = null;
@@ -253,6 +256,15 @@ namespace com.alrivex.battlecat.game
 
 			// The background follows the camera 1.9 units higher, so it never scrolls.
 			m_NormalMapBg.gameObject.transform.position = new Vector3(m_pCamera.transform.position.x, m_pCamera.transform.position.y + 1.9f, 0);
+		}
+
+		private MapData findOtherHolder(MapData pMapData)
+		{
+			for (int i = 0; i < m_pMapList.Count; i++)
+			{
+				if (m_pMapList[i] != pMapData && m_pMapList[i].MapFloor == pMapData.MapFloor) return m_pMapList[i];
+			}
+			return null;
 		}
 
 		public void removeStageList()
