@@ -677,14 +677,15 @@ namespace com.alrivex.battlecat.game
         }
 
         /// <summary>
-        /// Needs a map, since the exit direction runs from the stage end back to its start.
+        /// The exit direction runs from the stage end back to its start; without a map the unit
+        /// hides on its next exit step.
         /// </summary>
         public void changeEndState()
         {
             m_fSpeed = 5;
             m_pTarget = null;
             leftMove();
-            m_vMoveDir = (m_pMapData.StartPosition - m_pMapData.EndPosition).normalized;
+            m_vMoveDir = m_pMapData != null ? (m_pMapData.StartPosition - m_pMapData.EndPosition).normalized : Vector3.zero;
             m_pStateMachine.changeState(AiMercenaryExclude.getInstance());            
         }
 
@@ -713,6 +714,11 @@ namespace com.alrivex.battlecat.game
 
             m_pLeaderUnit = null;
             m_pTarget = null;
+            if (m_pMercenaryData != null)
+            {
+                m_pMercenaryData.onChangeJoinMercenaryData -= onChangeJoinMercenaryData;
+                m_pMercenaryData.onMercenaryStern -= onMercenaryStern;
+            }
             m_pMercenaryData = null;
 
             if (m_pStateMachine != null)
