@@ -20,6 +20,8 @@ namespace com.alrivex.battlecat.game
         private Transform m_pParent;
 
         private HeroUnit m_pLeaderUnit;
+
+        private List<MercenaryData> m_pMercenaryDataList;
         
         public MercenaryUnitManager()
         { }
@@ -28,6 +30,7 @@ namespace com.alrivex.battlecat.game
         {
             m_pParent = pParent;
             m_pLeaderUnit = pLeaderUnit;
+            m_pMercenaryDataList = pMercenaryDataList;
 
             m_pActiveMercenaryList = new Dictionary<int, MercenaryUnit>();
             m_pDeactiveercenaryList = new Dictionary<int, MercenaryUnit>();
@@ -214,6 +217,16 @@ namespace com.alrivex.battlecat.game
         /// </summary>
         public void remove()
         {
+            if (m_pMercenaryDataList != null)
+            {
+                for (int i = 0; i < m_pMercenaryDataList.Count; i++)
+                {
+                    m_pMercenaryDataList[i].onChangeJoinMercenaryData -= onChangeJoinMercenaryData;
+                }
+
+                m_pMercenaryDataList = null;
+            }
+
             if (m_pActiveMercenaryList != null)
             {
                 m_pActiveMercenaryList.Clear();
