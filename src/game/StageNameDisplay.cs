@@ -24,6 +24,11 @@ namespace com.alrivex.battlecat.game
             LocalizeManager.getInstance().onChangeLanguage += new onChangeLanguage(onChangeLanguage);
 		}
 
+		void OnDestroy()
+		{
+            LocalizeManager.getInstance().onChangeLanguage -= new onChangeLanguage(onChangeLanguage);
+		}
+
 		private void onChangeLanguage()
 		{
             // The number shown is one more than the zero-based currentMainStage.
