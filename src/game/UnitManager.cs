@@ -204,7 +204,6 @@ namespace com.alrivex.battlecat.game
 			if (m_pMonsterUnitManager != null)
 			{
 				m_pMonsterUnitManager.remove();
-				m_pMonsterUnitManager = null;
 			}
 
 			if (m_pMercenaryUnitManager != null)
