@@ -796,7 +796,7 @@ namespace com.alrivex.battlecat.game.unit
             }
             else if (animCoord.fValue == 0)
             {
-                scalex = m_pModelCoord[pAnimationData.nIndex].fScaleX;
+                scalex = 0f;
             }
             else
             {

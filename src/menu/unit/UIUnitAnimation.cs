@@ -470,7 +470,7 @@ namespace com.alrivex.battlecat.menu.unit
 			{
 				if(coord.fValue==0)
 				{
-					fx = m_pModelCoord[pAnimationData.nIndex].fScaleX;
+					fx = 0;
 				}
 				else
 				{
@@ -519,8 +519,8 @@ namespace com.alrivex.battlecat.menu.unit
 			{
 				if(coord.fValue==0)
 				{
-					// With no following key, a zero Y key collapses the height to 0. The X variant
-					// instead restores the base scale.
+					// With no following key, a zero Y key collapses the height to 0, as the X variant
+					// collapses the width.
 					fy = 0;
 				}
 				else
@@ -1530,7 +1530,7 @@ namespace com.alrivex.battlecat.menu.unit
 			{
 				if(coord.fValue==0)
 				{
-					fx = m_pModelCoord[pAnimationData.nIndex].fScaleX;
+					fx = 0;
 				}
 				else
 				{
