@@ -26,6 +26,11 @@ namespace com.alrivex.battlecat.popup
 			AdmobManager.Instance.RewardVideoLoaded 	+= onRewardVideoLoaded;
 
 		}
+
+		void OnDestroy()
+		{
+			AdmobManager.Instance.RewardVideoLoaded 	-= onRewardVideoLoaded;
+		}
 		
 		public override void open ()
 		{
