@@ -191,6 +191,16 @@ namespace com.alrivex.battlecat.popup
 
         public new void remove()
         {
+            if (this.m_pHeroData != null)
+            {
+                this.m_pHeroData.onChangeHeroData -= onChangeHeroData;
+
+                if (this.m_pHeroData.PreHeroData != null)
+                {
+                    this.m_pHeroData.PreHeroData.onChangeHeroData -= onChangeHeroData;
+                }
+            }
+
             this.m_pHeroData = null;
             Destroy(this.gameObject);
         }
