@@ -50,8 +50,8 @@ namespace com.alrivex.battlecat.popup
 			
 			for(int i = 0; i < m_pSlotList.Count; i ++ )
 			{
-				// Level 0 fighters are hidden and not counted, so the content height covers only
-				// owned fighters.
+				// Level 0 fighters are hidden. The content height reaches the slot of the last
+				// owned fighter, since slots keep their full list position.
 				if( m_pSlotList[i].getData().Level == 0 )
 				{
 					m_pSlotList[i].gameObject.SetActive(false);
@@ -59,7 +59,7 @@ namespace com.alrivex.battlecat.popup
 				else
 				{
 					m_pSlotList[i].gameObject.SetActive(true);
-					nCount ++;
+					nCount = i + 1;
 				}
 				
 				m_pSlotList[i].update();
@@ -68,8 +68,8 @@ namespace com.alrivex.battlecat.popup
 					m_pSlotList[i].selectMercenary();
 			}
 			
-			// Five slots per row, 132 units each. For example, 7 owned fighters give 2 rows, a
-			// height of 264.
+			// Five slots per row, 132 units each. For example, 7 slots up to the last owned
+			// fighter give 2 rows, a height of 264.
 			nCount = (int)Math.Ceiling( nCount / 5d );
 			
 			Vector2 size = m_RectTransform.sizeDelta;
