@@ -39,7 +39,7 @@ namespace com.alrivex.battlecat.popup
 			
 			for(int i = 0; i < m_pSlotList.Count; i ++ )
 			{
-				// Level 0 fighters are hidden and excluded from the row count.
+				// Level 0 fighters are hidden; the row count runs to the last shown fighter's list index.
 				if( m_pSlotList[i].getData().Level == 0 )
 				{
 					m_pSlotList[i].gameObject.SetActive(false);
@@ -47,13 +47,13 @@ namespace com.alrivex.battlecat.popup
 				else
 				{
 					m_pSlotList[i].gameObject.SetActive(true);
-					nCount ++;
+					nCount = i + 1;
 				}
 				
 				m_pSlotList[i].update();
 			}
 			
-			// Five per row at 132 units each, e.g. 11 owned fighters give 3 rows, a height of 396.
+			// Five per row at 132 units each, e.g. a last shown fighter at index 10 gives 3 rows, a height of 396.
 			nCount = (int)Math.Ceiling( nCount / 5d );
 			
 			Vector2 size = m_RectTransform.sizeDelta;
