@@ -102,6 +102,7 @@ namespace com.alrivex.battlecat.popup {
       }else{
 	m_TfLimitLevel.text = "Lv. " + nLevel.ToString() ;
       }
+      m_BuySkillButton.gameObject.SetActive(false) ;
       m_LimitSkill.gameObject.SetActive(true) ;
     }
 
