@@ -83,6 +83,7 @@ namespace com.alrivex.battlecat.server
                 }
                 else if (code == 2000)
                     StartCoroutine (Login (Callback));
+                else Callback (false);
             }
 			else
 			{
