@@ -78,6 +78,7 @@ namespace com.alrivex.battlecat.ui
                 if (!m_pHeroSkillData.isAdsActiveSKill)
                 {
                     m_pHeroSkillData = null;
+                    m_pShopData = null;
 
                     m_bEndAnimation = true;
                     m_bOpenAnimation = false;
