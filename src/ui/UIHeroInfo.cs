@@ -105,10 +105,18 @@ namespace com.alrivex.battlecat.ui
         }
 
         /// <summary>
-        /// Drops the manager references but leaves the event subscriptions in place.
+        /// Removes the event subscriptions and drops the manager references.
         /// </summary>
         public void remove()
         {
+            if (m_pHeroDataManager != null)
+            {
+                m_pHeroDataManager.onHeroDataUpdate -= this.onHeroDataUpdate;
+                m_pHeroDataManager.onChangeHeroUnit -= this.onChangeHeroUnit;
+            }
+            if (m_pMercenaryDataManager != null)
+                m_pMercenaryDataManager.onUpdateMercenaryManager -= onUpdateMercenaryManager;
+
             m_pHeroDataManager = null;
             m_pMercenaryDataManager = null;
         }
