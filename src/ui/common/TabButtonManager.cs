@@ -78,9 +78,10 @@ namespace com.alrivex.battlecat.ui.common
         //탭 선택하기
         public void selectTap(int nIndex)
         {
-            // Changes only the highlight and raises no event. m_pCurrentSelectButton is not
-            // updated, so the next click may clear the wrong button.
+            // Changes only the highlight and raises no event. m_pCurrentSelectButton follows
+            // the new index, so the next click clears the highlighted button.
             m_nCurrentSelectIndex = nIndex;
+            m_pCurrentSelectButton = getButton(nIndex);
 
             for (int n = 0; n < m_ButtonList.Length; n++)
             {
