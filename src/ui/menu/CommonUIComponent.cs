@@ -33,11 +33,16 @@ namespace com.alrivex.battlecat.ui.menu
 
             m_LocalText.verticalOverflow = VerticalWrapMode.Overflow;
 
-            // The handler stays subscribed for the whole life of the object; nothing shown removes
+            // The handler stays subscribed for the whole life of the object; OnDestroy removes
             // it.
             LocalizeManager.getInstance().onChangeLanguage += onChangeLanguage;
 
             onChangeLanguage();
+        }
+
+        void OnDestroy()
+        {
+            LocalizeManager.getInstance().onChangeLanguage -= onChangeLanguage;
         }
 
         public void setIndex(int nIndex)
@@ -165,8 +170,8 @@ namespace com.alrivex.battlecat.ui.menu
         }
 
         /// <summary>
-        /// Checked in order complete, then reward. Each of the first two branches only turns its
-        /// image on and never turns the other one off; both images are hidden only when neither
+        /// Checked in order complete, then reward. Each of the first two branches turns its
+        /// image on and the other one off; both images are hidden only when neither
         /// state holds.
         /// </summary>
         void updateMission()
@@ -174,10 +179,12 @@ namespace com.alrivex.battlecat.ui.menu
             if(m_pDailyMissionDataManager.isComplete())
             {
                 m_CheckCompleteImage.gameObject.SetActive(true);
+                m_RewardImage.gameObject.SetActive(false);
             }
             else if(m_pDailyMissionDataManager.isReward())
             {
                 m_RewardImage.gameObject.SetActive(true);
+                m_CheckCompleteImage.gameObject.SetActive(false);
             }
             else
             {
