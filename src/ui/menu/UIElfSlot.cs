@@ -188,11 +188,17 @@ namespace com.alrivex.battlecat.ui.menu
         }
 
         /// <summary>
-        /// Clears the data first so the cash callbacks, which stay subscribed, return early or fail
-        /// fast instead of reading stale data.
+        /// Unsubscribes the language, cash and data callbacks and clears the data before the slot
+        /// is destroyed.
         /// </summary>
         public void remove()
         {
+            LocalizeManager.getInstance().onChangeLanguage -= onChangeLanguage;
+            GameDataManager.getInstance().onUpdateCash -= onChangeCash;
+            GameDataManager.getInstance().onUpdateCash -= onHeroDataUpdate;
+            if(m_pElfData != null)
+                m_pElfData.onBuyElfData -= onBuyElfData;
+
             m_pElfData = null;
 
             Destroy(gameObject);
