@@ -105,12 +105,15 @@ namespace com.alrivex.battlecat.ui.menu
         }
 
         /// <summary>
-        /// Releases the skill slots and the manager reference, but the event subscriptions made in
-        /// Awake stay in place.
+        /// Releases the skill slots, the event subscriptions made in Awake and the manager
+        /// reference.
         /// </summary>
         public override void remove()
         {
             m_HeroList.remove();
+            GameDataManager.getInstance().onUpdateGold -= onUpdateGold;
+            GameDataManager.getInstance().heroDataManager.onHeroDataUpdate -= onHeroDataUpdate;
+            LocalizeManager.getInstance().onChangeLanguage -= onChangeLanguage;
             m_pHeroDataManager = null;
         }
     }
