@@ -127,6 +127,13 @@ namespace com.alrivex.battlecat.ui.menu
 
 		public void remove()
 		{
+			LocalizeManager.getInstance().onChangeLanguage -= onChangeLanguage;
+			GameDataManager.getInstance().onUpdateGold -= onHeroDataUpdate;
+			if (m_pHerDataManager != null)
+				m_pHerDataManager.onHeroDataUpdate -= onHeroDataUpdate;
+			if (m_pSkillData != null)
+				m_pSkillData.onLearnHeroSkillData -= onLearnHeroSkillData;
+
 			m_pSkillData = null;
 			m_pHerDataManager = null;
 
