@@ -222,6 +222,13 @@ namespace com.alrivex.battlecat.ui.menu
 		public override void remove()
 		{
 			m_MercenaryList.remove();
+			if (m_pMercenaryDataManager != null)
+			{
+				m_pMercenaryDataManager.onBuyMercenaryData -= onBuyMercenaryData;
+				m_pMercenaryDataManager.onUpdateMercenaryManager -= checkAllLearnSkill;
+			}
+			GameDataManager.getInstance().onUpdateGold -= onUpdateGold;
+			LocalizeManager.getInstance().onChangeLanguage -= onChangeLanguage;
 			m_pMercenaryDataManager = null;
 		}
 	}
