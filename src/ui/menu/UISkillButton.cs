@@ -39,8 +39,8 @@ namespace com.alrivex.battlecat.ui.menu {
 
       public void setData( HeroSkillData pSkillData ) {
         m_pHeroSkillData = pSkillData;
-        // The handler is added on every setData and never removed in remove(), so calling setData
-        // again stacks handlers.
+        // The handler is added on every setData and removed in remove(), so calling setData
+        // again without remove() stacks handlers.
         m_pHeroSkillData.onLearnHeroSkillData += new onLearnHeroSkillData( onLearnHeroSkillData );
         m_SkillIcon.sprite = SpriteManager.instance.getSkillSprite( (E_SKILL_SPRITE)m_pHeroSkillData.Index );
         m_FillImage.fillAmount = 0.0f;
@@ -162,6 +162,9 @@ namespace com.alrivex.battlecat.ui.menu {
       }
 
       public void remove() {
+        if( m_pHeroSkillData != null ) {
+            m_pHeroSkillData.onLearnHeroSkillData -= new onLearnHeroSkillData( onLearnHeroSkillData );
+        }
         m_pHeroSkillData = null;
       }
       
