@@ -28,8 +28,7 @@ namespace com.alrivex.battlecat.ui.menu {
             m_pTreasureData = pData;
             m_IconImage.sprite = SpriteManager.instance.getTreasureIconSprite((E_TREASURE_ICON)pData.Index);
 
-            // Never unsubscribed in remove(), so the data keeps a handler that points at the
-            // destroyed slot.
+            // Unsubscribed in remove() before the slot is destroyed.
             m_pTreasureData.onUpdateData += new onUpdateData(onUpdateData);
             // Called right away so the slot matches the current level without waiting for an
             // event.
@@ -96,6 +95,9 @@ namespace com.alrivex.battlecat.ui.menu {
         }
 
         public void remove() {
+            if(m_pTreasureData != null) {
+                m_pTreasureData.onUpdateData -= new onUpdateData(onUpdateData);
+            }
             m_pTreasureData = null;
 
             Destroy(gameObject);
