@@ -472,7 +472,7 @@ public class AdmobManager : Singleton<AdmobManager>
     #endregion
 
 
-    public void removeEventLisntener()
+    public void removeEventListener()
     {
         RewardVideoLoaded= null;
     }

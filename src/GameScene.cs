@@ -555,7 +555,7 @@ namespace com.alrivex.battlecat
             MessageDispatcher.getInstance().onMessageHandler = null;
             PopupManager.instance.remove();
             LocalizeManager.getInstance().onChangeLanguage = null;
-            AdmobManager.Instance.removeEventLisntener();
+            AdmobManager.Instance.removeEventListener();
             // Last: the removes above unsubscribe from this instance, and a getInstance after it
             // would build a new one from the save.
             GameDataManager.getInstance().remove();

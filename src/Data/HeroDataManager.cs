@@ -669,15 +669,15 @@ namespace com.alrivex.battlecat.data
         public void setTapDamage()
         {
             double dMercenaryTapDpsIncrease = m_dLevelAttack * (m_pMercenaryDataManager.TapDpsIncrease) * 0.01f;
-            double dTapDpsIncraseByAttackSkill = m_dLevelAttack * m_fSkillAttackIncrease * 0.01f;
+            double dTapDpsIncreaseByAttackSkill = m_dLevelAttack * m_fSkillAttackIncrease * 0.01f;
             double dHeroTapDpsDpsIncrease = m_dLevelAttack * (float)(GameDataManager.getInstance().treasureDataManager.increaseDamage) * 0.01f;
             double dHeroTapDpsIncreaseRate = m_dLevelAttack * (GameDataManager.getInstance().treasureDataManager.getHeroTapDpsIncreaseRate());
             double dMercenaryCombine = m_dLevelAttack * (GameDataManager.getInstance().mercenaryDataManager.MercenaryCombineManager.TapIncrease) * 0.01f;
-            double dUnitAttackIncreaeRate = m_dLevelAttack * m_fUnitAttackIncreaseRate * 0.01f;
+            double dUnitAttackIncreaseRate = m_dLevelAttack * m_fUnitAttackIncreaseRate * 0.01f;
 
             // Every percentage bonus scales the level attack only, not the other bonuses, so they
             // add up rather than multiply. The flat mercenary bonus is added after rounding.
-            m_dAttack = Math.Round(m_dLevelAttack + dUnitAttackIncreaeRate + dMercenaryTapDpsIncrease + dTapDpsIncraseByAttackSkill + dHeroTapDpsDpsIncrease + dHeroTapDpsIncreaseRate + dMercenaryCombine) + m_pMercenaryDataManager.MercenaryAttackTapDpsAdd;
+            m_dAttack = Math.Round(m_dLevelAttack + dUnitAttackIncreaseRate + dMercenaryTapDpsIncrease + dTapDpsIncreaseByAttackSkill + dHeroTapDpsDpsIncrease + dHeroTapDpsIncreaseRate + dMercenaryCombine) + m_pMercenaryDataManager.MercenaryAttackTapDpsAdd;
 
             // If the sum overflows, it is clamped so damage stays a finite number.
             if (double.IsInfinity(m_dAttack) || double.IsNaN(m_dAttack))

@@ -137,7 +137,7 @@ namespace com.alrivex.battlecat.ai
 
 		public override void execute(MercenaryUnit pUnit, float fElapsed)
 		{
-			pUnit.exculdeMove(fElapsed);
+			pUnit.excludeMove(fElapsed);
 		}
 	}
 

@@ -548,7 +548,7 @@ namespace com.alrivex.battlecat.game
         /// Walks the leaving unit back toward the stage start and hides it there; the null check
         /// also hides a unit that never got a stage.
         /// </summary>
-        public void exculdeMove(float fElapsed)
+        public void excludeMove(float fElapsed)
         {
             Vector3 vFrom = gameObject.transform.position;
 

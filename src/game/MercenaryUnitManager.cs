@@ -13,7 +13,7 @@ namespace com.alrivex.battlecat.game
         // 합류된 용병
         private Dictionary<int, MercenaryUnit> m_pActiveMercenaryList;
         // 탈퇴된 용병
-        private Dictionary<int, MercenaryUnit> m_pDeactiveercenaryList;
+        private Dictionary<int, MercenaryUnit> m_pDeactiveMercenaryList;
 
         private Dictionary<int, MercenaryUnit> m_pTotalMercenaryList;
 
@@ -33,7 +33,7 @@ namespace com.alrivex.battlecat.game
             m_pMercenaryDataList = pMercenaryDataList;
 
             m_pActiveMercenaryList = new Dictionary<int, MercenaryUnit>();
-            m_pDeactiveercenaryList = new Dictionary<int, MercenaryUnit>();
+            m_pDeactiveMercenaryList = new Dictionary<int, MercenaryUnit>();
             m_pTotalMercenaryList = new Dictionary<int, MercenaryUnit>();
 
             // Only mercenaries with a level above zero are set up now; the others get a unit when
@@ -68,14 +68,14 @@ namespace com.alrivex.battlecat.game
             MercenaryUnit pMercenaryUnit = null;
 
             // A unit left in the inactive list is reused rather than built again.
-            if (m_pDeactiveercenaryList.ContainsKey(pMercenaryData.index) == false ||
-                m_pDeactiveercenaryList[pMercenaryData.index] == null)
+            if (m_pDeactiveMercenaryList.ContainsKey(pMercenaryData.index) == false ||
+                m_pDeactiveMercenaryList[pMercenaryData.index] == null)
             {
                 pMercenaryUnit = createMercenaryUnit(pMercenaryData);
             }
             else
             {
-                pMercenaryUnit = m_pDeactiveercenaryList[pMercenaryData.index];
+                pMercenaryUnit = m_pDeactiveMercenaryList[pMercenaryData.index];
             }
 
             return pMercenaryUnit;
@@ -141,14 +141,14 @@ namespace com.alrivex.battlecat.game
         {
             MercenaryUnit pMercenaryUnit = null;
 
-            if (m_pDeactiveercenaryList.ContainsKey(pMercenaryData.index) == false ||
-                m_pDeactiveercenaryList[pMercenaryData.index] == null)
+            if (m_pDeactiveMercenaryList.ContainsKey(pMercenaryData.index) == false ||
+                m_pDeactiveMercenaryList[pMercenaryData.index] == null)
             {
                 pMercenaryUnit = createMercenaryUnit(pMercenaryData);
             }
             else
             {
-                pMercenaryUnit = m_pDeactiveercenaryList[pMercenaryData.index];
+                pMercenaryUnit = m_pDeactiveMercenaryList[pMercenaryData.index];
             }
 
             m_pActiveMercenaryList[pMercenaryData.index] = pMercenaryUnit;
@@ -170,7 +170,7 @@ namespace com.alrivex.battlecat.game
                 return;
             }
 
-            m_pDeactiveercenaryList[pMercenaryData.index] = m_pActiveMercenaryList[pMercenaryData.index];
+            m_pDeactiveMercenaryList[pMercenaryData.index] = m_pActiveMercenaryList[pMercenaryData.index];
 
             m_pActiveMercenaryList[pMercenaryData.index] = null;
         }
@@ -190,7 +190,7 @@ namespace com.alrivex.battlecat.game
             pUnit.setData(pMercenaryData, 3f);
             pUnit.setLeader(m_pLeaderUnit, 3f);
 
-            m_pDeactiveercenaryList[pMercenaryData.index] = pUnit;
+            m_pDeactiveMercenaryList[pMercenaryData.index] = pUnit;
 
             m_pTotalMercenaryList[pMercenaryData.index] = pUnit;
 
@@ -233,10 +233,10 @@ namespace com.alrivex.battlecat.game
                 m_pActiveMercenaryList = null;
             }
 
-            if (m_pDeactiveercenaryList != null)
+            if (m_pDeactiveMercenaryList != null)
             {
-                m_pDeactiveercenaryList.Clear();
-                m_pDeactiveercenaryList = null;
+                m_pDeactiveMercenaryList.Clear();
+                m_pDeactiveMercenaryList = null;
             }
 
             if (m_pTotalMercenaryList != null)

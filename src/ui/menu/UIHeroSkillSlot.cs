@@ -30,7 +30,7 @@ namespace com.alrivex.battlecat.ui.menu
 
 		private HeroSkillData m_pSkillData;
 
-		HeroDataManager m_pHerDataManager;
+		HeroDataManager m_pHeroDataManager;
 
 		private void Awake()
 		{
@@ -39,7 +39,7 @@ namespace com.alrivex.battlecat.ui.menu
 
 		public void setData(HeroSkillData pSkillData)
 		{
-			m_pHerDataManager = GameDataManager.getInstance().heroDataManager;
+			m_pHeroDataManager = GameDataManager.getInstance().heroDataManager;
 			m_pSkillData = pSkillData;
 
 			m_TfName.text = LocalizeManager.getInstance().getText(m_pSkillData.Name);
@@ -56,14 +56,14 @@ namespace com.alrivex.battlecat.ui.menu
 
 			// The three subscriptions are added on every call and never removed here, so calling
 			// setData twice on one slot adds duplicate handlers.
-			m_pHerDataManager.onHeroDataUpdate += onHeroDataUpdate;
+			m_pHeroDataManager.onHeroDataUpdate += onHeroDataUpdate;
 			m_pSkillData.onLearnHeroSkillData += onLearnHeroSkillData;
 			GameDataManager.getInstance().onUpdateGold += onHeroDataUpdate;
 		}
 
 		private void onChangeLanguage()
 		{
-			if (m_pHerDataManager.Level < m_pSkillData.LimitLevel)
+			if (m_pHeroDataManager.Level < m_pSkillData.LimitLevel)
 			{
 				m_TfButton.text = LocalizeManager.getInstance().getText("TEXT_REQUIRE_LEVEL", new string[] { m_pSkillData.LimitLevel.ToString() });
 			}
@@ -83,7 +83,7 @@ namespace com.alrivex.battlecat.ui.menu
 		/// </summary>
 		bool checkAble()
 		{
-			if (m_pHerDataManager.Level < m_pSkillData.LimitLevel)
+			if (m_pHeroDataManager.Level < m_pSkillData.LimitLevel)
 			{
 				m_TfButton.text = LocalizeManager.getInstance().getText("TEXT_REQUIRE_LEVEL", new string[] { m_pSkillData.LimitLevel.ToString() });
 				return false;
@@ -129,13 +129,13 @@ namespace com.alrivex.battlecat.ui.menu
 		{
 			LocalizeManager.getInstance().onChangeLanguage -= onChangeLanguage;
 			GameDataManager.getInstance().onUpdateGold -= onHeroDataUpdate;
-			if (m_pHerDataManager != null)
-				m_pHerDataManager.onHeroDataUpdate -= onHeroDataUpdate;
+			if (m_pHeroDataManager != null)
+				m_pHeroDataManager.onHeroDataUpdate -= onHeroDataUpdate;
 			if (m_pSkillData != null)
 				m_pSkillData.onLearnHeroSkillData -= onLearnHeroSkillData;
 
 			m_pSkillData = null;
-			m_pHerDataManager = null;
+			m_pHeroDataManager = null;
 
 			UnityEngine.GameObject.Destroy(this.gameObject);
 		}
