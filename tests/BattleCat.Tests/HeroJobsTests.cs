@@ -12,7 +12,7 @@ using Xunit;
 
 namespace BattleCat.Tests
 {
-    // Issue 9: the hero's jobs (level up, skills, units, treasures, resurrection), pressed as the player does.
+    // The hero's jobs (level up, skills, units, treasures, resurrection), pressed as the player does.
     public class HeroJobsTests
     {
         static GameDataManager Data => GameDataManager.getInstance();

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace BattleCat.Tests
 {
-    // Mercenaries and elves (JOBS 7-12), from the buttons of the booted game.
+    // Mercenaries and elves, from the buttons of the booted game.
     public class MercenaryJobsTests
     {
         static GameDataManager G => GameDataManager.getInstance();
