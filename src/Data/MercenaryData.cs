@@ -80,7 +80,7 @@ namespace com.alrivex.battlecat.data
             m_pTable = pTable;
 
             m_pAbilityIncrease = new float[ABILITY_COUNT];
-            m_pSkillState = new int[(int)DataDefine.MAX_SKILL_TYPE];
+            m_pSkillState = new int[DataDefine.MAX_SKILL_TYPE];
 
             m_dAttack = 0;
             m_dPrice = pTable.Lock_Price;
@@ -94,7 +94,7 @@ namespace com.alrivex.battlecat.data
             if (m_nLevel <= 0) return;
 
             // Once every skill is open, there is no next skill price to index.
-            if (m_nOpenSkillIndex == (int)DataDefine.MAX_SKILL_TYPE - 1) return;
+            if (m_nOpenSkillIndex == DataDefine.MAX_SKILL_TYPE - 1) return;
 
             double dPrice = m_pTable.Level_Ability_Price[m_nOpenSkillIndex + 1];
             int nLevel = m_nLevel;
@@ -155,7 +155,7 @@ namespace com.alrivex.battlecat.data
         // 스킬 배우기
         public void learnSkill(bool bAllSkill = false)
         {
-            if (m_nOpenSkillIndex >= (int)DataDefine.MAX_SKILL_TYPE - 1)
+            if (m_nOpenSkillIndex >= DataDefine.MAX_SKILL_TYPE - 1)
                 return;
 
             if (GameDataManager.getInstance().Gold < skillPrice)
@@ -339,11 +339,11 @@ namespace com.alrivex.battlecat.data
             }
             else if (m_nLevel == 1000)
             {
-                m_pSkillState = new int[(int)DataDefine.MAX_SKILL_TYPE];
+                m_pSkillState = new int[DataDefine.MAX_SKILL_TYPE];
             }
             else if (m_nLevel == 1)
             {
-                m_pSkillState = new int[(int)DataDefine.MAX_SKILL_TYPE];
+                m_pSkillState = new int[DataDefine.MAX_SKILL_TYPE];
             }
 
             // The price must be set before attack, because level attack is derived from the
@@ -643,7 +643,7 @@ namespace com.alrivex.battlecat.data
 
         public void resetSkillState()
         {
-            m_pSkillState = new int[(int)DataDefine.MAX_SKILL_TYPE];
+            m_pSkillState = new int[DataDefine.MAX_SKILL_TYPE];
         }
 
         public void allOpenSkill()
@@ -873,7 +873,7 @@ namespace com.alrivex.battlecat.data
         #region 스킬
         public int learnSkillState()
         {
-            if (m_nOpenSkillIndex == (int)DataDefine.MAX_SKILL_TYPE - 1)
+            if (m_nOpenSkillIndex == DataDefine.MAX_SKILL_TYPE - 1)
                 return (int)DataDefine.SKILL_STATE.E_NONE;
 
             // This returns the state of the next unopened skill. It is NONE when all skills are
@@ -885,7 +885,7 @@ namespace com.alrivex.battlecat.data
         {
             get
             {
-                if (m_nOpenSkillIndex == (int)DataDefine.MAX_SKILL_TYPE - 1)
+                if (m_nOpenSkillIndex == DataDefine.MAX_SKILL_TYPE - 1)
                     return 0;
 
                 double dPrice = m_pTable.Level_Ability_Price[m_nOpenSkillIndex + 1];

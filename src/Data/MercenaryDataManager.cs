@@ -118,7 +118,7 @@ namespace com.alrivex.battlecat.data
 			if(GameDataManager.getInstance().Gold < pData.Price) return false;
 
 			// 최고 레벨이면 진화 시킴.
-			if(pData.Level == 1000)
+			if(pData.Level == DataDefine.MAX_LEVEL)
 			{
 				pData.evolveMercenary();
 				onMercenaryLearnSkill();

@@ -174,7 +174,7 @@ namespace com.alrivex.battlecat.data
         {
             SceneChanger.instance.endNetworkLoading();
 
-            float fIncrease = 1.0f + ((float)pData.Bonus * 0.01f);
+            float fIncrease = 1.0f + (pData.Bonus * 0.01f);
             int nCash = (int)(pData.Function * fIncrease);
             GameDataManager.getInstance().InappCash += nCash;
 

@@ -187,23 +187,23 @@ namespace com.alrivex.battlecat.data
         }
         public float getHeroLevelUpPriceDiscount()
         {
-            float fDps = m_pTreasureList[1].Value * 0.01f;
+            float fDps = m_pTreasureList[(int)E_TREASURE_INDEX.E_HERO_LEVEL_UP_COST].Value * 0.01f;
             return fDps;
         }
         public float getMercenaryLevelUpPriceDiscount()
         {
-            float fDps = m_pTreasureList[16].Value * 0.01f;
+            float fDps = m_pTreasureList[(int)E_TREASURE_INDEX.E_MERCENARY_COST].Value * 0.01f;
             return fDps;
         }
         public float getCriticalProbabilityIncrease()
         {
             // Critical values are returned as stored, not scaled by 0.01 like the rates above.
-            float fPro = (float)m_pTreasureList[2].Value;
+            float fPro = m_pTreasureList[(int)E_TREASURE_INDEX.E_HERO_TAP_DPS_PRO].Value;
             return fPro;
         }
         public float getCriticalDamageIncrease()
         {
-            float fPro = (float)m_pTreasureList[3].Value;
+            float fPro = m_pTreasureList[(int)E_TREASURE_INDEX.E_HERO_TAP_DPS_POWER].Value;
             return fPro;
         }
         #region [ getProperty ]

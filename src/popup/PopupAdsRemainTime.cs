@@ -112,7 +112,7 @@ namespace com.alrivex.battlecat.popup
 
 		private void checkRemainNextDay()
 		{
-			double remainTime = (double)GameTimer.Instance.NextDayRemainTime;
+			double remainTime = GameTimer.Instance.NextDayRemainTime;
 			string remainTime2 = GameDataManager.getInstance().getRemainTime(remainTime);
 			m_TfRemainTime.text = LocalizeManager.getInstance().getText("TEXT_REMAIN_VALUE", new string[]
 			{

@@ -97,7 +97,7 @@ namespace com.alrivex.battlecat.popup {
 
       if(m_pMercenaryData.isEvolve){
 	// Evolved mercenaries need the same level plus 1000, e.g. 25 becomes "Lv. 1025".
-	nLevel = nLevel + 1000 ;
+	nLevel = nLevel + DataDefine.EVOLVE_LEVEL ;
 	m_TfLimitLevel.text = "Lv. "+ nLevel.ToString() ;
       }else{
 	m_TfLimitLevel.text = "Lv. " + nLevel.ToString() ;

@@ -116,13 +116,13 @@ namespace com.alrivex.battlecat.ui.menu
 
 			// At level 1000 the evolve label shows instead of the DPS gain; at 2000 it reads MAX
 			// and the max-level marker shows.
-			if (m_pMercenaryData.Level == 1000)
+			if (m_pMercenaryData.Level == DataDefine.MAX_LEVEL)
 			{
 				m_TfEvovle.gameObject.SetActive(true);
 				m_TfState.gameObject.SetActive(false);
 				m_TfDps.text = String.Empty;
 			}
-			else if(m_pMercenaryData.Level == 2000)
+			else if(m_pMercenaryData.Level == DataDefine.MAX_LEVEL + DataDefine.EVOLVE_LEVEL)
 			{
 				m_TfEvovle.text = "MAX";
 				m_TfEvovle.gameObject.SetActive(true);
@@ -250,7 +250,7 @@ namespace com.alrivex.battlecat.ui.menu
 			if (!m_bOpenOnceButton)
 				return;
 
-			m_fOnceTimer -= (float)fElapsed;
+			m_fOnceTimer -= fElapsed;
 			if (m_fOnceTimer < 0)
 			{
 				m_bOpenOnceButton = false;
