@@ -191,7 +191,8 @@ namespace com.alrivex.battlecat.game
 		}
 
 		/// <summary>
-		/// Missile manager and mercenary data are kept; all other managers are released.
+		/// Missile manager and mercenary data are kept; all other managers are released, and the
+		/// scene's monster manager stays assigned for the next init.
 		/// </summary>
 		public void remove()
 		{
