@@ -23,6 +23,7 @@ public class AdmobManager : Singleton<AdmobManager>
     bool m_bCreateBaseVideo=false;
 
     bool m_bRewardVideoLoadComplete=false;
+    ADS_CALL_STATE m_eRewardLoadState;
     
 
     /// <summary>
@@ -95,7 +96,7 @@ public class AdmobManager : Singleton<AdmobManager>
 
     public void CreateInterstitialAds()
     {
-        string adUnitId = Singleton<ThirdPartyData>.Instance.GetRectAdsID();
+        string adUnitId = Singleton<ThirdPartyData>.Instance.GetInterstitialAdsID();
         InterstitialAds = new InterstitialAd(adUnitId);
         InterstitialAds.OnAdLoaded += HandleInterstitialLoaded;
         InterstitialAds.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
@@ -167,6 +168,7 @@ public class AdmobManager : Singleton<AdmobManager>
     public void RequestRewardBasedVideo(ADS_CALL_STATE State)
     {
         string adUnitId = Singleton<ThirdPartyData>.Instance.GetAdsRewardID(State);
+        m_eRewardLoadState=State;
         
         // The ready flag is cleared before the null check, so a call that takes the creation
         // branch still reports "not loaded" to listeners.
@@ -403,9 +405,15 @@ public class AdmobManager : Singleton<AdmobManager>
             "HandleRewardBasedVideoFailedToLoad event received with message: "
                              + args.Message);
 
-        // After any load failure the retry always uses the SHOP_STATE unit, not the placement that
-        // failed. An unbroken failure keeps retrying with no delay or limit.
-        RequestRewardBasedVideo(ADS_CALL_STATE.SHOP_STATE);
+        // The placement that failed is requested again after a pause, so an unbroken failure
+        // does not hammer the ad network.
+        StartCoroutine(RetryRewardBasedVideo(m_eRewardLoadState));
+    }
+
+    System.Collections.IEnumerator RetryRewardBasedVideo(ADS_CALL_STATE State)
+    {
+        yield return new WaitForSeconds(10.0F);
+        RequestRewardBasedVideo(State);
     }
 
     public void HandleRewardBasedVideoOpened(object sender, EventArgs args)

@@ -8,6 +8,7 @@ using com.alrivex.battlecat.data;
 public class ThirdPartyData : Singleton<ThirdPartyData>
 {
     public string m_RectAdsID = "RECT_ADS_ID";
+    public string m_InterstitialAdsID = "INTERSTITIAL_ADS_ID";
 
     /// <summary>
     /// One rewarded video unit per ADS_CALL_STATE, in its order.
@@ -26,6 +27,11 @@ public class ThirdPartyData : Singleton<ThirdPartyData>
     public string GetRectAdsID()
     {
         return m_RectAdsID;
+    }
+
+    public string GetInterstitialAdsID()
+    {
+        return m_InterstitialAdsID;
     }
 
     public string GetAdsRewardID(ADS_CALL_STATE State)
