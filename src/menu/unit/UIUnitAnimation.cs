@@ -659,12 +659,11 @@ namespace com.alrivex.battlecat.menu.unit
 			{
 				pAnimationData.pSprite.gameObject.SetActive(true);
 
-				// Unlike the constant mode, the curve and linear modes tint the SpriteRenderer's
-				// color, not the Image.
-				pAnimationData.pSprite.color = new Color(1,1,1,fAlpha);
+				// As in the constant mode, the fade tints the Image, which is what is shown.
+				pAnimationData.pImage.color = new Color(1,1,1,fAlpha);
 				for(int i=0;i<m_pModelCoord[pAnimationData.nIndex].pChild.Count;i++)
 				{
-					m_pModelCoord[pAnimationData.nIndex].pChild[i].pSprite.color = new Color(1,1,1,fAlpha);
+					m_pModelCoord[pAnimationData.nIndex].pChild[i].pImage.color = new Color(1,1,1,fAlpha);
 				}
 			}
 
@@ -1715,10 +1714,10 @@ namespace com.alrivex.battlecat.menu.unit
 			else
 			{
 				pAnimationData.pSprite.gameObject.SetActive(true);
-				pAnimationData.pSprite.color = new Color(1,1,1,fAlpha);
+				pAnimationData.pImage.color = new Color(1,1,1,fAlpha);
 				for(int i=0;i<m_pModelCoord[pAnimationData.nIndex].pChild.Count;i++)
 				{
-					m_pModelCoord[pAnimationData.nIndex].pChild[i].pSprite.color = new Color(1,1,1,fAlpha);
+					m_pModelCoord[pAnimationData.nIndex].pChild[i].pImage.color = new Color(1,1,1,fAlpha);
 				}
 			}
 			
